@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using Core_Merge;
+
+public class Btn_ShopClose : MonoBehaviour, IPointerClickHandler
+{
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        // Closes the shop without any tutorial gate, so it cannot block the player.
+        ShopManager.Close();
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using Core_Merge;
+
+public class Btn_ShopOpen : MonoBehaviour, IPointerClickHandler
+{
+    // Properties and references
+    [SerializeField] private TutorialTag tutorialTag = TutorialTag.ShopOpenButton;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        // During the tutorial, the shop opens only at the step using this tag.
+        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        {
+            ShopManager.Open();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+using Core_Merge;
+
+public class Btn_WatchVideoForFreeRunner : MonoBehaviour, IPointerClickHandler
+{
+    /// <summary>
+    /// Null until Setup runs; a click before Setup throws.
+    /// </summary>
+    public ShopItem ShopItem { get; private set; }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        // The slot is checked first so the ad is not shown when there is nowhere to place the
+        // reward.
+        if (SlotManager.IsEmptySlot())
+        {
+            ShopVideos.ShowFreeRunnerVideo(this.ShopItem.Character);
+        }
+        else
+        {
+            InfoBarManager.ShowText("NO EMPTY SLOTS");
+        }
+    }
+
+    public void Setup(ShopItem shopItem)
+    {
+        this.ShopItem = shopItem;
+    }
+}

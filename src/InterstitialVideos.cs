@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; Core_Ads looks it up, so Interstitals stays null without one in the scene.
+/// </summary>
+public class InterstitialVideos : MonoBehaviour
+{
+
+}
