@@ -1,7 +1,7 @@
 using DavinciConnector;
 using System.Collections.Generic;
 using SpitfireApi;
-using SpitfireApi.Singleton;
+using ZalviZo;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Purchasing;

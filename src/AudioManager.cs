@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
 
-using Core_Merge;
 
 public class AudioManager : MonoBehaviour
 {
@@ -52,14 +51,14 @@ public class AudioManager : MonoBehaviour
     {
         MuteMusic(IsMusicOn);
         IsMusicOn = !IsMusicOn;
-        SaveLoad.SaveUnlocks();
+        Core_Merge.SaveLoad.SaveUnlocks();
     }
 
     public void ToggleSFX()
     {
         MuteSFX(IsSFXOn);
         IsSFXOn = !IsSFXOn;
-        SaveLoad.SaveUnlocks();
+        Core_Merge.SaveLoad.SaveUnlocks();
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Core_Merge;
 
 public class Btn_BuyBoost : MonoBehaviour, IPointerClickHandler
 {
@@ -28,7 +27,7 @@ public class Btn_BuyBoost : MonoBehaviour, IPointerClickHandler
         priceText.text = boost.Price.ToString();
         coinsToAward = value;
 
-        if (boost.Price > PlayerCurrency.Gems)
+        if (boost.Price > Core_Merge.PlayerCurrency.Gems)
         {
             buttonImage.color = new Color(buttonImage.color.r, buttonImage.color.g, buttonImage.color.b, 0.5f);
         }
@@ -40,21 +39,21 @@ public class Btn_BuyBoost : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (TutorialManager.IsAllowedToUse(TutorialTag.Any))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(TutorialTag.Any))
         {
             // Gems are checked at click time because the balance may have changed since the last
             // refresh.
-            if (PlayerCurrency.Gems >= boost.Price)
+            if (Core_Merge.PlayerCurrency.Gems >= boost.Price)
             {
                 // Gems are taken before money is added, and the shop closes only after a
                 // successful purchase.
-                PlayerCurrency.SubtractGems(boost.Price);
-                PlayerCurrency.AddBigMoney(coinsToAward);
-                ShopManager.Close();
+                Core_Merge.PlayerCurrency.SubtractGems(boost.Price);
+                Core_Merge.PlayerCurrency.AddBigMoney(coinsToAward);
+                Core_Merge.ShopManager.Close();
             }
             else
             {
-                InfoBarManager.ShowText("NOT ENOUGH GEMS");
+                Core_Merge.InfoBarManager.ShowText("NOT ENOUGH GEMS");
             }
         }
     }

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Analytics;
-using Core_IAP;
 
-using Core_Merge;
 
 public class Btn_BuyGems : MonoBehaviour, IPointerClickHandler
 {
@@ -12,7 +9,7 @@ public class Btn_BuyGems : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (TutorialManager.IsAllowedToUse(TutorialTag.Any))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(TutorialTag.Any))
         {
             // An unmatched iapType leaves productId empty, and that empty id is still sent to
             // analytics and the purchaser.
@@ -22,32 +19,32 @@ public class Btn_BuyGems : MonoBehaviour, IPointerClickHandler
             switch (iapType)
             {
                 case IAPType.Gems_00:
-                    productId = Products.IdGems00;
-                    gems = Products.ValueGems00;
+                    productId = Core_IAP.Products.IdGems00;
+                    gems = Core_IAP.Products.ValueGems00;
                     break;
 
                 case IAPType.Gems_01:
-                    productId = Products.IdGems01;
-                    gems = Products.ValueGems01;
+                    productId = Core_IAP.Products.IdGems01;
+                    gems = Core_IAP.Products.ValueGems01;
                     break;
 
                 case IAPType.Gems_02:
-                    productId = Products.IdGems02;
-                    gems = Products.ValueGems02;
+                    productId = Core_IAP.Products.IdGems02;
+                    gems = Core_IAP.Products.ValueGems02;
                     break;
 
                 case IAPType.Gems_03:
-                    productId = Products.IdGems03;
-                    gems = Products.ValueGems03;
+                    productId = Core_IAP.Products.IdGems03;
+                    gems = Core_IAP.Products.ValueGems03;
                     break;
             }
 
             // The tap is logged before the store flow starts, whether or not the purchase
             // completes.
-            AnalyticsManager.TappedGemPurchase(productId);
+            Core_Analytics.AnalyticsManager.TappedGemPurchase(productId);
 
             // Gems are not granted here; the purchase result is handled by Purchaser.
-            Purchaser.BuyProductID(productId);
+            Core_IAP.Purchaser.BuyProductID(productId);
         }
     }
 }

@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Numerics;
 
-using Core_Merge;
 
 public class Btn_BuyItem : MonoBehaviour, IPointerClickHandler
 {
@@ -33,11 +32,11 @@ public class Btn_BuyItem : MonoBehaviour, IPointerClickHandler
     public void UpdatePriceText()
     {
         // Cost depends only on the character's level through ShopValues.
-        BigInteger cost = ShopValues.CostOfLevel(character.Level);
+        BigInteger cost = Core_Merge.ShopValues.CostOfLevel(character.Level);
 
         priceText.text = NumberConverter.Convert(cost);
 
-        if (cost > PlayerCurrency.Money)
+        if (cost > Core_Merge.PlayerCurrency.Money)
         {
             buttonImage.color = new Color(buttonImage.color.r, buttonImage.color.g, buttonImage.color.b, 0.5f);
         }
@@ -49,25 +48,25 @@ public class Btn_BuyItem : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
             // The slot is checked before money, so a full board reports "NO EMPTY SLOTS" even when
             // the player is also short of money.
-            if (SlotManager.IsEmptySlot())
+            if (Core_Merge.SlotManager.IsEmptySlot())
             {
-                if (ShopValues.CostOfLevel(character.Level) <= PlayerCurrency.Money)
+                if (Core_Merge.ShopValues.CostOfLevel(character.Level) <= Core_Merge.PlayerCurrency.Money)
                 {
                     // Charging and spawning happen in ShopValues; this button only gates the call.
-                    ShopValues.BuyCharacter(character.Level);
+                    Core_Merge.ShopValues.BuyCharacter(character.Level);
                 }
                 else
                 {
-                    InfoBarManager.ShowText("NOT ENOUGH MONEY");
+                    Core_Merge.InfoBarManager.ShowText("NOT ENOUGH MONEY");
                 }
             }
             else
             {
-                InfoBarManager.ShowText("NO EMPTY SLOTS");
+                Core_Merge.InfoBarManager.ShowText("NO EMPTY SLOTS");
             }
         }
     }

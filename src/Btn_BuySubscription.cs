@@ -1,23 +1,20 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Analytics;
-using Core_Merge;
-using Core_IAP;
 
 public class Btn_BuySubscription : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // Without a store connection no purchase or analytics event is attempted.
-        if (!Subscription.IsValidStoreConnection)
+        if (!Core_IAP.Subscription.IsValidStoreConnection)
         {
-            InfoBarManager.ShowText("UNABLE TO CONTACT STORE");
+            Core_Merge.InfoBarManager.ShowText("UNABLE TO CONTACT STORE");
         }
         else
         {
-            AnalyticsManager.TappedSubscriptionPurchase();
-            Purchaser.BuyProductID(Subscription.SubscriptionId);
+            Core_Analytics.AnalyticsManager.TappedSubscriptionPurchase();
+            Core_IAP.Purchaser.BuyProductID(Core_IAP.Subscription.SubscriptionId);
         }
     }
 }

@@ -3,8 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Numerics;
 
-using Core_Merge;
-using Core_Track;
 
 public class Btn_BuyTrackUpgrade : MonoBehaviour, IPointerClickHandler
 {
@@ -27,7 +25,7 @@ public class Btn_BuyTrackUpgrade : MonoBehaviour, IPointerClickHandler
 
         priceText.text = NumberConverter.Convert(cost);
 
-        if (cost > PlayerCurrency.Gems)
+        if (cost > Core_Merge.PlayerCurrency.Gems)
         {
             buttonImage.color = new Color(buttonImage.color.r, buttonImage.color.g, buttonImage.color.b, 0.5f);
         }
@@ -39,17 +37,17 @@ public class Btn_BuyTrackUpgrade : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (TutorialManager.IsAllowedToUse(TutorialTag.Any))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(TutorialTag.Any))
         {
             // The true flag is passed to UnlockUpgrade with the upgrade; gems are not deducted in
             // this class.
-            if (PlayerCurrency.Gems >= trackUpgrade.Price)
+            if (Core_Merge.PlayerCurrency.Gems >= trackUpgrade.Price)
             {
-                TrackUpgrades.UnlockUpgrade(trackUpgrade, true);
+                Core_Track.TrackUpgrades.UnlockUpgrade(trackUpgrade, true);
             }
             else
             {
-                InfoBarManager.ShowText("NOT ENOUGH GEMS");
+                Core_Merge.InfoBarManager.ShowText("NOT ENOUGH GEMS");
             }
         }
     }

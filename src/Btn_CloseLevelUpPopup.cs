@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_CloseLevelUpPopup : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // Closes without any tutorial check, so it works at any step.
-        UIManager.CloseLevelUpPopup();
+        Core_Merge.UIManager.CloseLevelUpPopup();
     }
 }

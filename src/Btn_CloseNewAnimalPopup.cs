@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_CloseNewAnimalPopup : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // Closes without any tutorial check, so it works at any step.
-        UIManager.CloseNewAnimalPopup();
+        Core_Merge.UIManager.CloseNewAnimalPopup();
     }
 }

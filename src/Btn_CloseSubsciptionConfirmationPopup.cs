@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_IAP;
 
 public class Btn_CloseSubsciptionConfirmationPopup : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // Closes without any tutorial check, so it works at any step.
-        Subscription.CloseConfirmationPopup();
+        Core_IAP.Subscription.CloseConfirmationPopup();
     }
 }

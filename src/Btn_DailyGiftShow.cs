@@ -1,20 +1,19 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_DailyGiftShow : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // The popup opens only when a gift is ready; otherwise the player gets a message.
-        if (DailyGift.IsReadyToCollect())
+        if (Core_Merge.DailyGift.IsReadyToCollect())
         {
-            DailyGift.Show();
+            Core_Merge.DailyGift.Show();
         }
         else
         {
-            InfoBarManager.ShowText("DAILY GIFT IS NOT READY TO COLLECT");
+            Core_Merge.InfoBarManager.ShowText("DAILY GIFT IS NOT READY TO COLLECT");
         }
     }
 }

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Ads;
-using Core_Merge;
-using Core_Race;
 
 public class Btn_DoubleSpeed : MonoBehaviour, IPointerClickHandler 
 {
@@ -12,24 +9,24 @@ public class Btn_DoubleSpeed : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         // Ignored while double speed is already active or the tutorial forbids it.
-        if (!PowerUps.IsDoubleSpeed && TutorialManager.IsAllowedToUse(tutorialTag))
+        if (!Core_Merge.PowerUps.IsDoubleSpeed && Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
             // This build flag grants fixed money, gems and optionally trophies instead of showing
             // an ad.
-            if (GameConfig.UABuild)
+            if (Core_Merge.GameConfig.UABuild)
             {
-                PlayerCurrency.AddMoney(new System.Numerics.BigInteger(4000000000000000000));
-                PlayerCurrency.AddGems(99999);
+                Core_Merge.PlayerCurrency.AddMoney(new System.Numerics.BigInteger(4000000000000000000));
+                Core_Merge.PlayerCurrency.AddGems(99999);
 
-                if (GameConfig.UABuildGetTrophies)
+                if (Core_Merge.GameConfig.UABuildGetTrophies)
                 {
-                    TrophyManager.ChangeTrophies(100);
+                    Core_Race.TrophyManager.ChangeTrophies(100);
                 }
             }
             else
             {
                 // The normal path offers a rewarded ad for double speed.
-                AdPopup.ShowPopup(VideoWatchedReason.DoubleSpeed);
+                Core_Ads.AdPopup.ShowPopup(VideoWatchedReason.DoubleSpeed);
             }
         }
     }

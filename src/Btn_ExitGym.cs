@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Map;
-using Core_Merge;
 
 public class Btn_ExitGym : MonoBehaviour, IPointerClickHandler
 {
@@ -11,9 +9,9 @@ public class Btn_ExitGym : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         // The tutorial may restrict this button to its own step tag.
-        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
-            ScreenManager.GotoLocation(Location.Track);
+            Core_Map.ScreenManager.GotoLocation(Location.Track);
         }
     }
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Map;
-using Core_Merge;
 
 public class Btn_GotoGym : MonoBehaviour, IPointerClickHandler
 {
@@ -11,9 +9,9 @@ public class Btn_GotoGym : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         // The tutorial tag lets this button be the only one usable during its tutorial step.
-        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
-            ScreenManager.GotoLocation(Location.Training);
+            Core_Map.ScreenManager.GotoLocation(Location.Training);
         }
     }
 }

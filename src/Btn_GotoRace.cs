@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Map;
-using Core_Merge;
 
 public class Btn_GotoRace : MonoBehaviour, IPointerClickHandler
 {
@@ -11,9 +9,9 @@ public class Btn_GotoRace : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         // Navigation is blocked unless the tutorial allows this tag.
-        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
-            ScreenManager.GotoLocation(Location.Race);
+            Core_Map.ScreenManager.GotoLocation(Location.Race);
         }
     }
 }

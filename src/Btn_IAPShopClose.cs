@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_IAP;
 
 public class Btn_IAPShopClose : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // No tutorial gate, so the store can always be closed.
-        Shop.CloseShop();
+        Core_IAP.Shop.CloseShop();
     }
 }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Map;
-using Core_Merge;
 
 public class Btn_MapOpen : MonoBehaviour, IPointerClickHandler
 {
@@ -14,9 +12,9 @@ public class Btn_MapOpen : MonoBehaviour, IPointerClickHandler
     {
         // The tag is serialized so the tutorial step that unlocks the map can be changed per
         // instance.
-        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
-            ScreenManager.GotoLocation(Location.Map);
+            Core_Map.ScreenManager.GotoLocation(Location.Map);
         }
     }
 }

@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_IAP;
 
 public class Btn_OpenSubscriptionPopup : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // Opens the subscription popup without any tutorial gate.
-        Subscription.ShowPopup();
+        Core_IAP.Subscription.ShowPopup();
     }
 }

@@ -1,13 +1,12 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_ShopClose : MonoBehaviour, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
         // Closes the shop without any tutorial gate, so it cannot block the player.
-        ShopManager.Close();
+        Core_Merge.ShopManager.Close();
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_ShopOpen : MonoBehaviour, IPointerClickHandler
 {
@@ -11,9 +10,9 @@ public class Btn_ShopOpen : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         // During the tutorial, the shop opens only at the step using this tag.
-        if (TutorialManager.IsAllowedToUse(tutorialTag))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(tutorialTag))
         {
-            ShopManager.Open();
+            Core_Merge.ShopManager.Open();
         }
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_ShopTab : MonoBehaviour, IPointerClickHandler
 {
@@ -9,10 +8,10 @@ public class Btn_ShopTab : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (TutorialManager.IsAllowedToUse(TutorialTag.Any))
+        if (Core_Merge.TutorialManager.IsAllowedToUse(TutorialTag.Any))
         {
             // Switching tabs is blocked while the tutorial restricts input.
-            ShopManager.ShowTab(shopCategory);
+            Core_Merge.ShopManager.ShowTab(shopCategory);
         }
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_ToggleAudio : MonoBehaviour, IPointerClickHandler
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Core_Merge;
 
 public class Btn_WatchVideoForFreeRunner : MonoBehaviour, IPointerClickHandler
 {
@@ -14,13 +13,13 @@ public class Btn_WatchVideoForFreeRunner : MonoBehaviour, IPointerClickHandler
     {
         // The slot is checked first so the ad is not shown when there is nowhere to place the
         // reward.
-        if (SlotManager.IsEmptySlot())
+        if (Core_Merge.SlotManager.IsEmptySlot())
         {
-            ShopVideos.ShowFreeRunnerVideo(this.ShopItem.Character);
+            Core_Merge.ShopVideos.ShowFreeRunnerVideo(this.ShopItem.Character);
         }
         else
         {
-            InfoBarManager.ShowText("NO EMPTY SLOTS");
+            Core_Merge.InfoBarManager.ShowText("NO EMPTY SLOTS");
         }
     }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Core_Merge;
 using System.Linq;
 using System;
 
@@ -29,7 +28,7 @@ public class CharacterList : MonoBehaviour
         // ignore any characters that don't have a slot available           
         foreach (Character c in characterList)
         {
-            if (c.Level <= UnlockManager.HighestLevelCreated)
+            if (c.Level <= Core_Merge.UnlockManager.HighestLevelCreated)
             {
                 availableCharacter.Add(c);
             }

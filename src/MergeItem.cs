@@ -1,6 +1,3 @@
-using Core_Audio;
-using Core_Data;
-using Core_Merge;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -47,7 +44,7 @@ public class MergeItem : MonoBehaviour
         Character = character;
         characterImage.sprite = Character.MergeSprite;
         SetSlot(startSlot, true);
-        SaveLoad.SaveSlotData();
+        Core_Merge.SaveLoad.SaveSlotData();
     }
 
     public void ForgetSlot()
@@ -109,18 +106,18 @@ public class MergeItem : MonoBehaviour
         leftMergeSprite.sprite = Character.MergeSprite;
         rightMergeSprite.sprite = Character.MergeSprite;
 
-        Character = CharacterList.NextCharacter(Character.Level);
+        Character = Core_Data.CharacterList.NextCharacter(Character.Level);
 
         // Play SFX
-        if (UnlockManager.IsNewUnlock(Character))
+        if (Core_Merge.UnlockManager.IsNewUnlock(Character))
         {
-            SFX.NewMerge();
-            UIManager.ShowNewAnimalPopup(Character);
+            Core_Audio.SFX.NewMerge();
+            Core_Merge.UIManager.ShowNewAnimalPopup(Character);
         }
-        else { SFX.Merge(); }
+        else { Core_Audio.SFX.Merge(); }
 
         characterImage.sprite = Character.MergeSprite;
-        XPManager.AddXP(Character.XP, transform);
+        Core_Merge.XPManager.AddXP(Character.XP, transform);
 
         // Merge animations
         anim.clip = merge;

@@ -1,5 +1,4 @@
 using Assets.SimpleAndroidNotifications;
-using Core_Merge;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +13,7 @@ public class Notifications : MonoBehaviour
 
         System.TimeSpan timeFromNow;
         // Test mode fires after one minute so the reminder can be checked without waiting a day.
-        if (GameConfig.TestNotifications) { timeFromNow = System.TimeSpan.FromMinutes(1); }
+        if (Core_Merge.GameConfig.TestNotifications) { timeFromNow = System.TimeSpan.FromMinutes(1); }
         else { timeFromNow = System.TimeSpan.FromMinutes(24 * 60); }
 
         string title = "Your Gift Is Ready!";

@@ -1,6 +1,3 @@
-using Core_Ads;
-using Core_IAP;
-using Core_Merge;
 using System;
 using System.Numerics;
 using UnityEngine;
@@ -31,7 +28,7 @@ public class OfflineEarningsManager : MonoBehaviour
         
         if(timeToNextSave >= 5)
         {
-            SaveLoad.SaveOfflineEarnings();
+            Core_Merge.SaveLoad.SaveOfflineEarnings();
             timeToNextSave = 0;
         }
     }
@@ -47,7 +44,7 @@ public class OfflineEarningsManager : MonoBehaviour
 
         // Nothing is awarded for absences under 2 minutes or when the popup is already open, so a
         // second load cannot stack a reward.
-        if (revPerSec == "0" || !UnlockManager.HasOfflineEarnings || offlineEarningsObject.activeSelf || diff.TotalSeconds < 120) { return; }
+        if (revPerSec == "0" || !Core_Merge.UnlockManager.HasOfflineEarnings || offlineEarningsObject.activeSelf || diff.TotalSeconds < 120) { return; }
 
         offlineEarningsObject.SetActive(true);
 
@@ -65,7 +62,7 @@ public class OfflineEarningsManager : MonoBehaviour
             baseToEarn = BigInteger.Multiply(rps, new BigInteger(halfOfTime));
         }
 
-        if (Subscription.IsActive)
+        if (Core_IAP.Subscription.IsActive)
         {
             // Integer math for a 25% bonus; 27000 becomes 33750, with any remainder truncated.
             baseToEarn = BigInteger.Divide(BigInteger.Multiply(baseToEarn, new BigInteger(125)), new BigInteger(100));
@@ -73,21 +70,21 @@ public class OfflineEarningsManager : MonoBehaviour
 
         earningsText.text = NumberConverter.Convert(baseToEarn);
 
-        AdManager.ShowBanner();
+        Core_Ads.AdManager.ShowBanner();
     }
 
     public void CloseWithoutDouble()
     {
-        PlayerCurrency.AddBigMoney(baseToEarn);
+        Core_Merge.PlayerCurrency.AddBigMoney(baseToEarn);
         offlineEarningsObject.SetActive(false);
-        AdManager.HideBanner();
+        Core_Ads.AdManager.HideBanner();
     }
 
     public void CloseWithDouble()
     {
-        PlayerCurrency.AddBigMoney(BigInteger.Multiply(baseToEarn, new BigInteger(2)));
+        Core_Merge.PlayerCurrency.AddBigMoney(BigInteger.Multiply(baseToEarn, new BigInteger(2)));
         offlineEarningsObject.SetActive(false);
-        AdManager.HideBanner();
+        Core_Ads.AdManager.HideBanner();
     }
 
     public void ChangeButtonText(string buttonText)

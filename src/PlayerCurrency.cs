@@ -1,9 +1,3 @@
-using Core_Ads;
-using Core_Audio;
-using Core_IAP;
-using Core_Map;
-using Core_Merge;
-using Core_Track;
 using System.Numerics;
 using UnityEngine;
 using UnityEngine.UI;
@@ -97,26 +91,26 @@ public class PlayerCurrency : MonoBehaviour
     public void AddMoney(BigInteger amount)
     {
         Money = BigInteger.Add(Money, amount);
-        ShopManager.UpdatePrices();
+        Core_Merge.ShopManager.UpdatePrices();
         // Setting the timer to 1 starts the display count-up toward the new total in Update.
         moneyUpdateTime = 1;
-        SaveLoad.SaveCurrency();
+        Core_Merge.SaveLoad.SaveCurrency();
     }
 
     public void SubtractMoney(BigInteger amount)
     {
         Money = BigInteger.Subtract(Money, amount);
-        ShopManager.UpdatePrices();
-        ShopManager.UpdateLockStates();
+        Core_Merge.ShopManager.UpdatePrices();
+        Core_Merge.ShopManager.UpdateLockStates();
         moneyUpdateTime = 1;
-        SaveLoad.SaveCurrency();
+        Core_Merge.SaveLoad.SaveCurrency();
     }
 
     public void AddGems(int amount)
     {
         Gems += amount;
         gemUpdateTime = 1;
-        SaveLoad.SaveCurrency();
+        Core_Merge.SaveLoad.SaveCurrency();
 
         if (IsGemUpdateAllowed)
         {
@@ -128,14 +122,14 @@ public class PlayerCurrency : MonoBehaviour
     {
         Gems -= amount;
         gemUpdateTime = 1;
-        SaveLoad.SaveCurrency();
+        Core_Merge.SaveLoad.SaveCurrency();
     }
 
     public void AddToRevenuePerSecond(BigInteger amount)
     {
         RevPerSecond = BigInteger.Add(RevPerSecond, amount);
         UpdateRevPerSecText();
-        SaveLoad.SaveOfflineEarnings();
+        Core_Merge.SaveLoad.SaveOfflineEarnings();
     }
 
     public void SubtractFromRevenuePerSecond(BigInteger amount)
@@ -144,17 +138,17 @@ public class PlayerCurrency : MonoBehaviour
         // Clamps at zero so revenue never shows or saves as negative.
         if (RevPerSecond < 0) { RevPerSecond = new BigInteger(0); }
         UpdateRevPerSecText();
-        SaveLoad.SaveOfflineEarnings();
+        Core_Merge.SaveLoad.SaveOfflineEarnings();
     }
 
     public void UpgradeTrackRPSChange()
     {
         // Multiplying before dividing keeps integer precision. Example: 100 rps going from ×2 to
         // ×3 gives 100 × 3 / 2 = 150.
-        RevPerSecond = BigInteger.Multiply(RevPerSecond, TrackUpgrades.RevenueMultiplier());
-        RevPerSecond = BigInteger.Divide(RevPerSecond, TrackUpgrades.PreviousRevenueMultiplier());
+        RevPerSecond = BigInteger.Multiply(RevPerSecond, Core_Track.TrackUpgrades.RevenueMultiplier());
+        RevPerSecond = BigInteger.Divide(RevPerSecond, Core_Track.TrackUpgrades.PreviousRevenueMultiplier());
         UpdateRevPerSecText();
-        SaveLoad.SaveOfflineEarnings();
+        Core_Merge.SaveLoad.SaveOfflineEarnings();
     }
 
     private void Update()
@@ -202,11 +196,11 @@ public class PlayerCurrency : MonoBehaviour
         // revenue.
         float multiplier = 1;
 
-        if (PowerUps.IsDoubleSpeed)
+        if (Core_Merge.PowerUps.IsDoubleSpeed)
         {
-            multiplier = PowerUps.SpeedMultiplier;
+            multiplier = Core_Merge.PowerUps.SpeedMultiplier;
         }
-        if (PowerUps.IsMoreIncome)
+        if (Core_Merge.PowerUps.IsMoreIncome)
         {
             multiplier *= 5;
         }

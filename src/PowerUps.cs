@@ -1,7 +1,3 @@
-using Core_Audio;
-using Core_Map;
-using Core_Merge;
-using Core_Track;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -66,22 +62,22 @@ public class PowerUps : MonoBehaviour
             speedButtonBuy.SetActive(true);
             speedTimeRemaining.SetActive(false);
             IsDoubleSpeed = false;
-            TrackManager.ChangeRunnerSpeeds();
-            PlayerCurrency.UpdateRevPerSecText();
-            SaveLoad.SavePowerUps();
+            Core_Track.TrackManager.ChangeRunnerSpeeds();
+            Core_Merge.PlayerCurrency.UpdateRevPerSecText();
+            Core_Merge.SaveLoad.SavePowerUps();
         }
 
         if (MoreIncomeTimeRemaining > 0)
         {
-            moreIncomeFXObject.SetActive(ScreenManager.activeLocation == Location.Track);
+            moreIncomeFXObject.SetActive(Core_Map.ScreenManager.activeLocation == Location.Track);
             MoreIncomeTimeRemaining -= Time.deltaTime;
         }
         else if (IsMoreIncome)
         {
             IsMoreIncome = false;
             moreIncomeFXObject.SetActive(false);
-            PlayerCurrency.UpdateRevPerSecText();
-            SaveLoad.SavePowerUps();
+            Core_Merge.PlayerCurrency.UpdateRevPerSecText();
+            Core_Merge.SaveLoad.SavePowerUps();
         }
 
         // Saves the remaining times every 5 seconds so a crash loses at most about 5 seconds of
@@ -89,7 +85,7 @@ public class PowerUps : MonoBehaviour
         if (IsDoubleSpeed || IsMoreIncome)
         {
             saveEvery5Seconds += Time.deltaTime;
-            if (saveEvery5Seconds >= 5) { saveEvery5Seconds = 0; SaveLoad.SavePowerUps(); }
+            if (saveEvery5Seconds >= 5) { saveEvery5Seconds = 0; Core_Merge.SaveLoad.SavePowerUps(); }
         }
     }
 
@@ -107,12 +103,12 @@ public class PowerUps : MonoBehaviour
         // Time is added rather than set, so buying again while active extends the boost.
         MoreIncomeTimeRemaining += time;
         IsMoreIncome = true;
-        PlayerCurrency.UpdateRevPerSecText();
+        Core_Merge.PlayerCurrency.UpdateRevPerSecText();
         if (isJustBought)
         {
-            SFX.SpeedUp();
+            Core_Audio.SFX.SpeedUp();
             incomeActivateObject.SetActive(true);
-            SaveLoad.SavePowerUps();
+            Core_Merge.SaveLoad.SavePowerUps();
         }
     }
 
@@ -127,13 +123,13 @@ public class PowerUps : MonoBehaviour
         speedTimeRemaining.SetActive(true);
         DoubleSpeedTimeRemaining += time;
         IsDoubleSpeed = true;
-        TrackManager.ChangeRunnerSpeeds();
-        PlayerCurrency.UpdateRevPerSecText();
+        Core_Track.TrackManager.ChangeRunnerSpeeds();
+        Core_Merge.PlayerCurrency.UpdateRevPerSecText();
         if (isJustBought)
         {
-            SFX.SpeedUp();
+            Core_Audio.SFX.SpeedUp();
             speedActivateObject.SetActive(true);
-            SaveLoad.SavePowerUps();
+            Core_Merge.SaveLoad.SavePowerUps();
         }
     }
 

@@ -166,7 +166,7 @@ public class Purchaser : MonoBehaviour, IStoreListener {
 
 
     private void Awake() {
-        commerceMethods = SpitfireApi.Singleton.Singleton<SpitfireApi.Spitfire>.Instance.Commerce;
+        commerceMethods = ZalviZo.Singleton<SpitfireApi.Spitfire>.Instance.Commerce;
         commerceMethods.OnProductsReceived += HandleProducts;
     }
 

@@ -1,11 +1,3 @@
-using Core_Ads;
-using Core_Audio;
-using Core_Gym;
-using Core_IAP;
-using Core_Map;
-using Core_Merge;
-using Core_Race;
-using Core_Track;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +51,7 @@ public class SaveLoad : MonoBehaviour
         
         // The subscription file is skipped entirely in the no-subscription build, both on save and
         // on load.
-        if (!GameConfig.NoSubscription)
+        if (!Core_Merge.GameConfig.NoSubscription)
         {
             SaveSubscription();
         }
@@ -69,9 +61,9 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new CurrencySaveData()
         {
-            currency = PlayerCurrency.CurrencyAsString(),
-            gems = PlayerCurrency.Gems,
-            trophies = TrophyManager.Trophies
+            currency = Core_Merge.PlayerCurrency.CurrencyAsString(),
+            gems = Core_Merge.PlayerCurrency.Gems,
+            trophies = Core_Race.TrophyManager.Trophies
         };
         string json = JsonUtility.ToJson(data);
 
@@ -87,11 +79,11 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new Characters()
         {
-            count = ShopValues.CharactersBought,
-            currentLevel = GymManager.SaveRanks(),
-            secondsIntoLevel = GymManager.SaveSecondsInoLevels(),
-            trainingCharacter = GymManager.TrainingCharacter,
-            lastSeenTime = GymManager.TrainingLastSeenTime.ToString()
+            count = Core_Merge.ShopValues.CharactersBought,
+            currentLevel = Core_Gym.GymManager.SaveRanks(),
+            secondsIntoLevel = Core_Gym.GymManager.SaveSecondsInoLevels(),
+            trainingCharacter = Core_Gym.GymManager.TrainingCharacter,
+            lastSeenTime = Core_Gym.GymManager.TrainingLastSeenTime.ToString()
         };
 
         string json = JsonUtility.ToJson(data);
@@ -106,9 +98,9 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new SlotSaveData()
         {
-            lvl = SlotManager.CharactersInEachSlot(),
-            isBox = SlotManager.BoxesInEachSlot(),
-            xp = XPManager.XP
+            lvl = Core_Merge.SlotManager.CharactersInEachSlot(),
+            isBox = Core_Merge.SlotManager.BoxesInEachSlot(),
+            xp = Core_Merge.XPManager.XP
         };
         string json = JsonUtility.ToJson(data);
 
@@ -122,7 +114,7 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new TrackSaveData()
         {
-            slot = TrackManager.SlotsOnTrack()
+            slot = Core_Track.TrackManager.SlotsOnTrack()
         };
         string json = JsonUtility.ToJson(data);
         
@@ -136,9 +128,9 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new PowerUpsSaveData()
         {
-            speedTimeRemaining = PowerUps.DoubleSpeedTimeRemaining,
-            timeNextFreeRunnerOffer = ShopVideos.TimeToNextFreeRunner.ToString(),
-            incomeTimeRemaining = PowerUps.MoreIncomeTimeRemaining
+            speedTimeRemaining = Core_Merge.PowerUps.DoubleSpeedTimeRemaining,
+            timeNextFreeRunnerOffer = Core_Merge.ShopVideos.TimeToNextFreeRunner.ToString(),
+            incomeTimeRemaining = Core_Merge.PowerUps.MoreIncomeTimeRemaining
         };
         string json = JsonUtility.ToJson(data);
 
@@ -153,18 +145,18 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new UnlockSaveData
         {
-            highestLevelUnlocked = UnlockManager.HighestLevelCreated,
-            doubleSpeed = UnlockManager.HasDoubleSpeed,
-            shopBtn = UnlockManager.HasShopBtn,
-            slotCount = UnlockManager.SlotsUnlocked,
-            offlineEarnings = UnlockManager.HasOfflineEarnings,
-            snail = UnlockManager.HasSnail,
-            trackLevel = TrackUpgrades.UpgradeLevel,
-            isMusicOn = AudioManager.IsMusicOn,
-            isSFXOn = AudioManager.IsSFXOn,
-            highestTrophyCount = UnlockManager.HighestTrophyCount,
-            trophySlotsUnlocked = UnlockManager.TrophySlotsUnlocked,
-            mapBtn = UnlockManager.HasMapBtn
+            highestLevelUnlocked = Core_Merge.UnlockManager.HighestLevelCreated,
+            doubleSpeed = Core_Merge.UnlockManager.HasDoubleSpeed,
+            shopBtn = Core_Merge.UnlockManager.HasShopBtn,
+            slotCount = Core_Merge.UnlockManager.SlotsUnlocked,
+            offlineEarnings = Core_Merge.UnlockManager.HasOfflineEarnings,
+            snail = Core_Merge.UnlockManager.HasSnail,
+            trackLevel = Core_Track.TrackUpgrades.UpgradeLevel,
+            isMusicOn = Core_Audio.AudioManager.IsMusicOn,
+            isSFXOn = Core_Audio.AudioManager.IsSFXOn,
+            highestTrophyCount = Core_Merge.UnlockManager.HighestTrophyCount,
+            trophySlotsUnlocked = Core_Merge.UnlockManager.TrophySlotsUnlocked,
+            mapBtn = Core_Merge.UnlockManager.HasMapBtn
         };
         
         string json = JsonUtility.ToJson(data);
@@ -180,7 +172,7 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new OfflineEarningsSaveData()
         {
-            revPerSecond = PlayerCurrency.RevPerSecondAsString(),
+            revPerSecond = Core_Merge.PlayerCurrency.RevPerSecondAsString(),
             timestamp = DateTime.Now.ToString()
         };
 
@@ -197,7 +189,7 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new TutorialSaveDate
         {
-            tutorialStage = TutorialManager.Stage
+            tutorialStage = Core_Merge.TutorialManager.Stage
         };
 
         string json = JsonUtility.ToJson(data);
@@ -212,9 +204,9 @@ public class SaveLoad : MonoBehaviour
     {
         var data = new SubscriptionSaveData
         {
-            isActive = Subscription.IsActive,
-            hasEverHad = Subscription.HasEverBeenBought,
-            dailyGiftTime = DailyGift.LastCollected.ToString()
+            isActive = Core_IAP.Subscription.IsActive,
+            hasEverHad = Core_IAP.Subscription.HasEverBeenBought,
+            dailyGiftTime = Core_Merge.DailyGift.LastCollected.ToString()
         };
         Debug.Log(data.dailyGiftTime);
         string json = JsonUtility.ToJson(data);
@@ -233,7 +225,7 @@ public class SaveLoad : MonoBehaviour
         string jsonFromFile = File.ReadAllText(dataPath + "UnlockData_v1.txt");
         UnlockSaveData data = JsonUtility.FromJson<UnlockSaveData>(jsonFromFile);
         // slotCount is saved but not passed back here.
-        UnlockManager.LoadData(data.highestLevelUnlocked,
+        Core_Merge.UnlockManager.LoadData(data.highestLevelUnlocked,
                                data.doubleSpeed,
                                data.shopBtn,
                                data.offlineEarnings,
@@ -241,8 +233,8 @@ public class SaveLoad : MonoBehaviour
                                data.highestTrophyCount,
                                data.trophySlotsUnlocked,
                                data.mapBtn);
-        TrackUpgrades.Load(data.trackLevel);
-        AudioManager.LoadData(data.isMusicOn, data.isSFXOn);
+        Core_Track.TrackUpgrades.Load(data.trackLevel);
+        Core_Audio.AudioManager.LoadData(data.isMusicOn, data.isSFXOn);
 
         // Runs before currency is loaded; the reward is only added when the player closes the
         // popup, which happens after LoadData has set Money.
@@ -251,60 +243,60 @@ public class SaveLoad : MonoBehaviour
         // Characters
         jsonFromFile = File.ReadAllText(dataPath + "Characters_v1.txt");
         Characters charactersData = JsonUtility.FromJson<Characters>(jsonFromFile);
-        ShopValues.LoadCharactersBought(charactersData.count);
-        GymManager.LoadTraining(charactersData.currentLevel, charactersData.secondsIntoLevel, charactersData.trainingCharacter, charactersData.lastSeenTime);
+        Core_Merge.ShopValues.LoadCharactersBought(charactersData.count);
+        Core_Gym.GymManager.LoadTraining(charactersData.currentLevel, charactersData.secondsIntoLevel, charactersData.trainingCharacter, charactersData.lastSeenTime);
 
         // Currency
         jsonFromFile = File.ReadAllText(dataPath + "Currency_v1.txt");
         CurrencySaveData currencyData = JsonUtility.FromJson<CurrencySaveData>(jsonFromFile);
-        PlayerCurrency.LoadData(currencyData.currency, currencyData.gems);
-        TrophyManager.LoadData(currencyData.trophies);
+        Core_Merge.PlayerCurrency.LoadData(currencyData.currency, currencyData.gems);
+        Core_Race.TrophyManager.LoadData(currencyData.trophies);
 
         // Slot Data
         jsonFromFile = File.ReadAllText(dataPath + "SlotData_v1.txt");
         SlotSaveData slotData = JsonUtility.FromJson<SlotSaveData>(jsonFromFile);
-        XPManager.LoadXP(slotData.xp);
-        SlotManager.LoadSlotData(slotData.lvl, slotData.isBox);
+        Core_Merge.XPManager.LoadXP(slotData.xp);
+        Core_Merge.SlotManager.LoadSlotData(slotData.lvl, slotData.isBox);
             
         // Track
         jsonFromFile = File.ReadAllText(dataPath + "TrackData_v1.txt");
         TrackSaveData trackData = JsonUtility.FromJson<TrackSaveData>(jsonFromFile);
-        SlotManager.LoadTrackData(trackData.slot);
+        Core_Merge.SlotManager.LoadTrackData(trackData.slot);
 
         // PowerUps
         jsonFromFile = File.ReadAllText(dataPath + "PowerUpData_v1.txt");
         PowerUpsSaveData powerUpsData = JsonUtility.FromJson<PowerUpsSaveData>(jsonFromFile);
-        PowerUps.LoadPowerUps(powerUpsData.speedTimeRemaining, powerUpsData.incomeTimeRemaining);
-        ShopVideos.SetTimeToNextFreeRunner(powerUpsData.timeNextFreeRunnerOffer);
+        Core_Merge.PowerUps.LoadPowerUps(powerUpsData.speedTimeRemaining, powerUpsData.incomeTimeRemaining);
+        Core_Merge.ShopVideos.SetTimeToNextFreeRunner(powerUpsData.timeNextFreeRunnerOffer);
 
         // Tutorial
         jsonFromFile = File.ReadAllText(dataPath + "Tutorial_v1.txt");
         TutorialSaveDate tutorialData = JsonUtility.FromJson<TutorialSaveDate>(jsonFromFile);
-        TutorialManager.LoadData(tutorialData.tutorialStage);
+        Core_Merge.TutorialManager.LoadData(tutorialData.tutorialStage);
 
         // Subscription
-        if (!GameConfig.NoSubscription)
+        if (!Core_Merge.GameConfig.NoSubscription)
         {
             jsonFromFile = File.ReadAllText(dataPath + "Subscription_v3.txt");
             SubscriptionSaveData subscriptionData = JsonUtility.FromJson<SubscriptionSaveData>(jsonFromFile);
-            Subscription.LoadData(subscriptionData.isActive, subscriptionData.hasEverHad);
+            Core_IAP.Subscription.LoadData(subscriptionData.isActive, subscriptionData.hasEverHad);
             // The daily gift time is read back with the culture-dependent DateTime.Parse, so it
             // relies on the same format as the save.
-            DailyGift.LoadData(DateTime.Parse(subscriptionData.dailyGiftTime));
+            Core_Merge.DailyGift.LoadData(DateTime.Parse(subscriptionData.dailyGiftTime));
         }
 
         // Assure shops are working
-        ShopManager.UpdatePrices();
-        ShopManager.UpdateLockStates();
-        SlotManager.SetTrophyStates();
-        ShopManager.UpdateTrackUpgradeLockStates();
+        Core_Merge.ShopManager.UpdatePrices();
+        Core_Merge.ShopManager.UpdateLockStates();
+        Core_Merge.SlotManager.SetTrophyStates();
+        Core_Merge.ShopManager.UpdateTrackUpgradeLockStates();
     }
 
     public void LoadOfflineEarnings()
     {
         string jsonFromFile = File.ReadAllText(dataPath + "OfflineEarnings_v1.txt");
         OfflineEarningsSaveData earningsData = JsonUtility.FromJson<OfflineEarningsSaveData>(jsonFromFile);
-        OfflineEarningsManager.AwardOfflineEarnings(earningsData.revPerSecond, earningsData.timestamp);
+        Core_Merge.OfflineEarningsManager.AwardOfflineEarnings(earningsData.revPerSecond, earningsData.timestamp);
     }
 
     /// <summary>
@@ -327,7 +319,7 @@ public class SaveLoad : MonoBehaviour
             if(slotData.isBox[13] || slotData.lvl[13] > -1)
             {
                 Debug.Log("Subscription conversion: Player has filled slots");
-                Subscription.MarkHasEverHad();
+                Core_IAP.Subscription.MarkHasEverHad();
                 SaveSubscription();
             }
             else

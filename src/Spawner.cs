@@ -50,7 +50,7 @@ public class Spawner : MonoBehaviour
             ChooseRandomSlotAndSpawnMergeItem(levelToSpawn, true);
 
             // Clunky but required for this game, don't want the ding to play for pre-unboxed cars
-            if (Core_Map.ScreenManager.activeLocation == Core_Map.ScreenManager.MapLocations.Track)
+            if (Core_Map.ScreenManager.activeLocation == Location.Track)
             {
                 Core_Audio.SFX.BoxSpawn();
             }

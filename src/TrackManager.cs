@@ -112,7 +112,7 @@ public class TrackManager : MonoBehaviour
         amount = BigInteger.Divide(amount, 10000);
 
         // The sound and floater only appear on the track screen, but money is always added.
-        if (Core_Map.ScreenManager.activeLocation == LocationEnum.Track)
+        if (Core_Map.ScreenManager.activeLocation == Location.Track)
         {
             Core_Audio.SFX.CrossLine();
             var revenueFloaterObj = Instantiate(revenueFloaterPrefab);

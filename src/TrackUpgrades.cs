@@ -74,7 +74,7 @@ public class TrackUpgrades : MonoBehaviour
 
     private IEnumerator WaitForReturnToTrack()
     {
-        while (Core_Map.ScreenManager.activeLocation != LocationEnum.Track)
+        while (Core_Map.ScreenManager.activeLocation != Location.Track)
         {
             yield return null;
         }

@@ -251,7 +251,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator WaitForReturnToTrack()
     {
-        while (Core_Map.ScreenManager.activeLocation != Core_Map.ScreenManager.MapLocations.Track)
+        while (Core_Map.ScreenManager.activeLocation != Location.Track)
         {
             yield return null;
         }

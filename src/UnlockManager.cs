@@ -132,7 +132,7 @@ public class UnlockManager : MonoBehaviour
 
     IEnumerator ShowOnReturnToMap()
     {
-        while (Core_Map.ScreenManager.activeLocation != Core_Map.ScreenManager.MapLocations.Track)
+        while (Core_Map.ScreenManager.activeLocation != Location.Track)
         {
             yield return null;
         }

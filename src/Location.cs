@@ -1,0 +1,7 @@
+public enum Location
+{
+    Map,
+    Race,
+    Training,
+    Track
+}

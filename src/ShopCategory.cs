@@ -1,0 +1,6 @@
+public enum ShopCategory
+{
+    Runner,
+    TrackUpgrade,
+    Boost
+}

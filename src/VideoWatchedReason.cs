@@ -1,0 +1,9 @@
+public enum VideoWatchedReason
+{
+    Unknown,
+    DoubleSpeed,
+    OfflineEarnings,
+    FreeRunner,
+    MoreIncome,
+    Gems
+}
