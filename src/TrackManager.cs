@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// Keeps one TrackItem per slot, the runner count, and each runner's share of revenue per second.
