@@ -28,7 +28,7 @@ public class DancingSnailManager : MonoBehaviour {
         float time = 0;
 
         while (time < timeBetweenSnails && Core_Map.ScreenManager.activeLocation == Location.Track) {
-            time += Time.fixedDeltaTime;
+            time += Time.deltaTime;
             yield return null;
 
         }

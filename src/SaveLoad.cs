@@ -33,9 +33,8 @@ public class SaveLoad : MonoBehaviour
 
     public bool CanLoad()
     {
-        // Checks a different file from the one Awake checks, so CanLoad can be false when
-        // IsANewGame is false.
-        return File.Exists(dataPath + "CharactersBought_v1.txt");
+        // The same file Awake checks: a game has been saved.
+        return File.Exists(dataPath + "Characters_v1.txt");
     }
 
     public void SaveGame()
