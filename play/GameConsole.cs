@@ -238,11 +238,9 @@ public class GameConsole
     private static List<string> Board(List<GameObject> active)
     {
         var cells = new List<string>();
-        foreach (GameObject go in active)
+        foreach (Slot slot in active.Select(o => o.GetComponent<Slot>()).Where(s => s != null).OrderBy(s => s.SlotNumber))
         {
-            Slot slot = go.GetComponent<Slot>();
-            if (slot == null)
-                continue;
+            GameObject go = slot.gameObject;
             string cell = go.name + " ";
             if (slot.IsTrophy)
                 cell += "trophy";
