@@ -31,15 +31,25 @@ namespace UnityEngine
         /// <summary>Root objects of the scene, in the order they were made.</summary>
         public static List<GameObject> Roots => objects.Where(o => !o.isDestroyed && o.transform.parent == null).ToList();
 
+        /// <summary>Components on objects active in the hierarchy, roots in the order they were made,
+        /// parents before children.</summary>
         public static List<T> ActiveComponents<T>() where T : Component
         {
             var found = new List<T>();
-            foreach (GameObject go in objects.ToList())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToList())
-                        if (c is T t && !c.isDestroyed)
-                            found.Add(t);
+            foreach (GameObject root in Roots)
+                CollectActive(root, found);
             return found;
+        }
+
+        private static void CollectActive<T>(GameObject go, List<T> found) where T : Component
+        {
+            if (!go.active || go.isDestroyed)
+                return;
+            foreach (Component c in go.components)
+                if (c is T t && !c.isDestroyed)
+                    found.Add(t);
+            foreach (Transform child in go.transform.children)
+                CollectActive(child.gameObject, found);
         }
 
         #region Scene
