@@ -223,7 +223,7 @@ public class GameConsole
     private static string Pointer(List<GameObject> active)
     {
         var hints = new List<string>();
-        TutorialPointer finger = active.Select(o => o.GetComponent<TutorialPointer>()).FirstOrDefault(p => p != null);
+        TutorialPointer finger = active.Select(o => o.GetComponent<TutorialPointer>()).FirstOrDefault(p => p != null && Host.CanReceivePointer(p.gameObject));
         if (finger != null)
         {
             GameObject near = active.Where(o => o != finger.gameObject && Handles(o))

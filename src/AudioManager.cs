@@ -39,6 +39,8 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void LoadData(bool music, bool sfx)
     {
+        IsMusicOn = music;
+        IsSFXOn = sfx;
         MuteMusic(!music);
         MuteSFX(!sfx);
     }
