@@ -65,7 +65,7 @@ public class UIManager : MonoBehaviour
         Core_Audio.SFX.LevelUp();
         levelUpPopup.SetActive(true);
         newLevelText.text = (Core_Merge.XPManager.CurrentLevel + 1).ToString();
-        if (Core_Merge.XPManager.CurrentLevel < 5)
+        if (Core_Merge.XPManager.CurrentLevel <= 3)
             slotRewardTextOject.SetActive(true);
         else
             slotRewardTextOject.SetActive(false);
