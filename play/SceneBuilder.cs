@@ -462,6 +462,7 @@ public static class SceneBuilder
                 GameObject hurdleObj = Obj("Hurdle" + lane, groupObj.transform).At(2 * lane, 0, 0);
                 var knock = Clip("knock", 0.5f);
                 var hurdleAnim = AnimationWith(hurdleObj, knock);
+                hurdleAnim.clip = knock;
                 GameObject flash = Obj("Flash", hurdleObj.transform, false);
                 flash.AddComponent<TurnOffAfterTime>().Set("timeToLive", 0.5f);
                 GameObject hurdleModel = Obj("HurdleModel", hurdleObj.transform);

@@ -328,6 +328,8 @@ public class RaceManager : MonoBehaviour
             startTophies = Core_Race.TrophyManager.Trophies;
             playerTrophyChangeAmount = tropChange;
             Core_Race.TrophyManager.ChangeTrophies(playerTrophyChangeAmount);
+            // The results count to the new total, which ChangeTrophies keeps at zero or more.
+            playerTrophyChangeAmount = Core_Race.TrophyManager.Trophies - startTophies;
             Core_Analytics.AnalyticsManager.RaceFinish();
         }
 
