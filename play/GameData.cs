@@ -10,17 +10,17 @@ public static class GameData
     private static readonly (string name, string startPrice, float timePerLap, string revenue)[] Animals =
     {
         ("Tortoise", "100",      10.0f, "10"),
-        ("Hedgehog", "300",       9.8f, "25"),
-        ("Duck",     "900",       9.6f, "63"),
-        ("Pig",      "2700",      9.4f, "156"),
-        ("Sheep",    "8100",      9.2f, "391"),
-        ("Goat",     "24300",     9.0f, "977"),
-        ("Dog",      "72900",     8.8f, "2441"),
-        ("Fox",      "218700",    8.6f, "6104"),
-        ("Deer",     "656100",    8.4f, "15259"),
-        ("Horse",    "1968300",   8.2f, "38147"),
-        ("Zebra",    "5904900",   8.0f, "95367"),
-        ("Cheetah",  "17714700",  7.8f, "238419"),
+        ("Hedgehog", "300",       9.5f, "25"),
+        ("Duck",     "900",       9.0f, "63"),
+        ("Pig",      "2700",      8.5f, "156"),
+        ("Sheep",    "8100",      8.0f, "391"),
+        ("Goat",     "24300",     7.5f, "977"),
+        ("Dog",      "72900",     7.0f, "2441"),
+        ("Fox",      "218700",    6.5f, "6104"),
+        ("Deer",     "656100",    6.0f, "15259"),
+        ("Horse",    "1968300",   5.5f, "38147"),
+        ("Zebra",    "5904900",   5.0f, "95367"),
+        ("Cheetah",  "17714700",  4.5f, "238419"),
     };
 
     /// <summary>Buys exactly two level-0 animals: 100, then 125 after the 25 % rise.</summary>
