@@ -186,7 +186,7 @@ public class GameConsole
 
         AudioSource music = active.FirstOrDefault(o => o.name == "MusicSource")?.GetComponent<AudioSource>();
         if (music != null)
-            sb.AppendLine("Music: " + (music.isPlaying && music.volume > 0 ? "playing" : "silent"));
+            sb.AppendLine("Music: " + (music.isPlaying && music.volume > 0 && !MusicMixerMuted() ? "playing" : "silent"));
 
         string pointer = Pointer(active);
         if (pointer != null)
@@ -201,6 +201,16 @@ public class GameConsole
 
         sb.Append("Tap: " + string.Join(", ", Tappable(active)));
         return sb.ToString();
+    }
+
+    /// <summary>The music plays through the master mixer's music group, which is silent at the
+    /// mixer's floor (-80 dB).</summary>
+    private static bool MusicMixerMuted()
+    {
+        AudioManager audio = Core_Audio.AudioManager;
+        return audio != null
+            && Field<UnityEngine.Audio.AudioMixer>(audio, "masterMixer").GetFloat(Field<string>(audio, "musicVolumeString"), out float db)
+            && db <= -80f;
     }
 
     private static string LocationName(List<GameObject> active)

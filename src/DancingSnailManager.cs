@@ -27,7 +27,7 @@ public class DancingSnailManager : MonoBehaviour {
     private IEnumerator TimeToSnailRoutine() {
         float time = 0;
 
-        while (time < timeBetweenSnails && Core_Map.ScreenManager.activeLocation == Location.Track) {
+        while (time < timeBetweenSnails || Core_Map.ScreenManager.activeLocation != Location.Track) {
             time += Time.deltaTime;
             yield return null;
 

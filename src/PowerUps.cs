@@ -121,7 +121,7 @@ public class PowerUps : MonoBehaviour
     {
         speedButtonBuy.SetActive(false);
         speedTimeRemaining.SetActive(true);
-        DoubleSpeedTimeRemaining += time;
+        DoubleSpeedTimeRemaining = Mathf.Max(DoubleSpeedTimeRemaining, 0) + time;
         IsDoubleSpeed = true;
         Core_Track.TrackManager.ChangeRunnerSpeeds();
         Core_Merge.PlayerCurrency.UpdateRevPerSecText();
@@ -135,8 +135,6 @@ public class PowerUps : MonoBehaviour
 
     public void LoadPowerUps(float speedTimeLeft, float incomeTimeLeft)
     {
-        // After a load this adds to the -1 from Awake, so the restored speed time comes out one
-        // second shorter.
         AddDoubleSpeed(speedTimeLeft, false);
         AddMoreIncome(5, incomeTimeLeft, false);
     }

@@ -235,6 +235,17 @@ public class SaveLoad : MonoBehaviour
         Core_Track.TrackUpgrades.Load(data.trackLevel);
         Core_Audio.AudioManager.LoadData(data.isMusicOn, data.isSFXOn);
 
+        // Subscription (before the offline earnings, which add its bonus)
+        if (!Core_Merge.GameConfig.NoSubscription)
+        {
+            jsonFromFile = File.ReadAllText(dataPath + "Subscription_v3.txt");
+            SubscriptionSaveData subscriptionData = JsonUtility.FromJson<SubscriptionSaveData>(jsonFromFile);
+            Core_IAP.Subscription.LoadData(subscriptionData.isActive, subscriptionData.hasEverHad);
+            // The daily gift time is read back with the culture-dependent DateTime.Parse, so it
+            // relies on the same format as the save.
+            Core_Merge.DailyGift.LoadData(DateTime.Parse(subscriptionData.dailyGiftTime));
+        }
+
         // Runs before currency is loaded; the reward is only added when the player closes the
         // popup, which happens after LoadData has set Money.
         LoadOfflineEarnings();
@@ -272,17 +283,6 @@ public class SaveLoad : MonoBehaviour
         jsonFromFile = File.ReadAllText(dataPath + "Tutorial_v1.txt");
         TutorialSaveDate tutorialData = JsonUtility.FromJson<TutorialSaveDate>(jsonFromFile);
         Core_Merge.TutorialManager.LoadData(tutorialData.tutorialStage);
-
-        // Subscription
-        if (!Core_Merge.GameConfig.NoSubscription)
-        {
-            jsonFromFile = File.ReadAllText(dataPath + "Subscription_v3.txt");
-            SubscriptionSaveData subscriptionData = JsonUtility.FromJson<SubscriptionSaveData>(jsonFromFile);
-            Core_IAP.Subscription.LoadData(subscriptionData.isActive, subscriptionData.hasEverHad);
-            // The daily gift time is read back with the culture-dependent DateTime.Parse, so it
-            // relies on the same format as the save.
-            Core_Merge.DailyGift.LoadData(DateTime.Parse(subscriptionData.dailyGiftTime));
-        }
 
         // Assure shops are working
         Core_Merge.ShopManager.UpdatePrices();

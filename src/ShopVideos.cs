@@ -82,8 +82,8 @@ public class ShopVideos : MonoBehaviour
 
     public void TryToReassignVideo()
     {
-        // Ads are reassigned only while this component is active.
-        if (isActiveAndEnabled)
+        // Ads are reassigned only while the free runner offer is up.
+        if (IsButtonActive)
         {
             Core_Merge.ShopManager.ChangeFreeRunnerAdvert();
         }
