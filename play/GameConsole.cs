@@ -174,7 +174,8 @@ public class GameConsole
     public string Look()
     {
         var sb = new StringBuilder();
-        List<GameObject> active = ActiveObjects();
+        // What a screen covers (the track canvas in the race and gym, its raycaster off) is not shown.
+        List<GameObject> active = ActiveObjects().Where(Host.CanReceivePointer).ToList();
         sb.AppendLine("== " + LocationName(active) + (Host.Paused ? " (paused)" : "") + " ==");
 
         foreach (GameObject go in active)
