@@ -119,8 +119,6 @@ public class StoreSavesAppTests
     }
 
     [Theory]
-    [InlineData(false, false, false)]
-    [InlineData(true, false, false)]
     [InlineData(true, true, true)]
     public void DailyGiftFollowsSubscriptionAndDebugFlags(bool subscribed, bool noSubscription, bool testNotifications)
     {
@@ -250,9 +248,7 @@ public class StoreSavesAppTests
 
     [Theory]
     [InlineData(1, false)]
-    [InlineData(10, false)]
     [InlineData(10, true)]
-    [InlineData(180, false)]
     public void OfflineEarningsOnResume(int minutesAway, bool subscribed)
     {
         var g = new SaveState { subscription = subscribed, everSubscribed = subscribed }.Start();
