@@ -9,11 +9,9 @@ public class BoardTests
     const string Blocked = "COMPLETE THE TUTORIAL";
 
     static Character C(int level) => Core_Data.CharacterList.CharacterOfLevel(level);
-    static BigInteger Money(Game g) => BigInteger.Parse(JsonUtility.FromJson<CurrencySaveData>(g.Save("Currency_v1.txt")).currency);
     static int Stage(Game g) => JsonUtility.FromJson<TutorialSaveDate>(g.Save("Tutorial_v1.txt")).tutorialStage;
     static SlotSaveData Slots(Game g) => JsonUtility.FromJson<SlotSaveData>(g.Save("SlotData_v1.txt"));
     static int SlotCount(Game g) => g.Look().Split('\n').First(l => l.StartsWith("Board: ")).Split(" | ").Length;
-    static string Tappable(Game g) => g.Look().Split('\n').Last();
     static int XPToNextLevel(int level) => GameData.ExtraXPToLevel.Take(level + 1).Sum();
     static int XPOf(int level) => (int)Math.Pow(2, level);
 
@@ -41,7 +39,7 @@ public class BoardTests
         Assert.Contains("Tutorial: the arrow points at MainBuyButton", look);
         g.Tap("Btn_MenuButton");
         Assert.Equal(Blocked, g.Text("InfoText"));
-        Assert.DoesNotContain("Btn_MenuCloseOutOfArea", Tappable(g));
+        Assert.DoesNotContain("Btn_MenuCloseOutOfArea", g.TapLine());
         g.NoExceptions();
     }
 
@@ -75,7 +73,7 @@ public class BoardTests
     public void TutorialShowsShopAtLevelFiveMapAtSixThenRaceAndGymSteps()
     {
         var g = new SaveState { stage = 6, highest = 4, board = new[] { 4, 4, 5 }, shop = false, map = false, snail = false }.Start();
-        Assert.DoesNotContain("Btn_ShopOpen", Tappable(g));
+        Assert.DoesNotContain("Btn_ShopOpen", g.TapLine());
         g.Drag("Slot1", "Slot0");
         Assert.Equal(7, Stage(g));
         Assert.Contains("the arrow points at Btn_ShopOpen", g.Look());
@@ -109,15 +107,15 @@ public class BoardTests
     public void BuyingChargesThePricePlacesTheAnimalAndRaisesThePrice()
     {
         var g = S(2, 2).Start();
-        BigInteger before = Money(g);
+        BigInteger before = g.Money();
         g.Tap("MainBuyButton");
         Assert.Equal("L0 " + C(0).Name, g.Cell(2));
-        Assert.Equal(before - C(0).StartPrice, Money(g));
+        Assert.Equal(before - C(0).StartPrice, g.Money());
         Assert.Equal((C(0).StartPrice * 125 / 100).ToString(), g.Text("MainBuyPriceText"));
         g.Tap("Btn_ShopOpen");
         g.Tap("Btn_BuyItem", 2);
         Assert.Equal("L1 " + C(1).Name, g.Cell(3));
-        Assert.Equal(before - C(0).StartPrice - C(1).StartPrice, Money(g));
+        Assert.Equal(before - C(0).StartPrice - C(1).StartPrice, g.Money());
         g.Tap("Btn_BuyItem", 1);
         Assert.Equal("NO EMPTY SLOTS", g.Text("InfoText"));
         g.NoExceptions();
@@ -131,9 +129,9 @@ public class BoardTests
         for (int n = 1; n <= 3; n++)
         {
             BigInteger shown = BigInteger.Parse(g.Text("MainBuyPriceText"));
-            BigInteger before = Money(g);
+            BigInteger before = g.Money();
             g.Tap("MainBuyButton");
-            Assert.Equal(before - shown, Money(g));
+            Assert.Equal(before - shown, g.Money());
             Assert.Equal(start * new BigInteger(Math.Pow(1.25, n) * 100) / 100, BigInteger.Parse(g.Text("MainBuyPriceText")));
         }
         string last = g.Text("MainBuyPriceText");
@@ -153,7 +151,7 @@ public class BoardTests
         string board = g.Look().Split('\n').First(l => l.StartsWith("Board"));
         g.Tap("MainBuyButton");
         Assert.Equal(message, g.Text("InfoText"));
-        Assert.Equal(BigInteger.Parse(money), Money(g));
+        Assert.Equal(BigInteger.Parse(money), g.Money());
         Assert.Contains(board, g.Look());
     }
 
@@ -208,10 +206,10 @@ public class BoardTests
         Assert.EndsWith("(on track)", g.Cell(0));
         Assert.Equal("2/6", g.Text("CapacityText"));
         Assert.Equal(NumberConverter.Convert(2 * C(0).RevenuePerSecond) + " PER SECOND", g.Text("RevenuePerSecondText"));
-        BigInteger before = Money(g);
+        BigInteger before = g.Money();
         int laps = 10;
         g.Wait((laps - 0.45f) * C(0).TimePerLap);
-        Assert.Equal(before + 2 * laps * C(0).Revenue, Money(g));
+        Assert.Equal(before + 2 * laps * C(0).Revenue, g.Money());
         Assert.Equal(NumberConverter.Convert(C(0).Revenue), g.Text("RevenueFloater(Clone)"));
         g.Tap("Slot0");
         Assert.Equal("L0 " + C(0).Name, g.Cell(0));
@@ -250,13 +248,13 @@ public class BoardTests
         g.Tap("MainBuyButton");
         BigInteger paid = BigInteger.Parse(g.Text("MainBuyPriceText"));
         g.Tap("MainBuyButton");
-        BigInteger before = Money(g);
+        BigInteger before = g.Money();
         g.Drag("Slot2", "TrashArea");
         Assert.Equal("empty", g.Cell(2));
         Assert.True(paid > C(0).StartPrice);
-        Assert.Equal(before + C(0).StartPrice, Money(g));
+        Assert.Equal(before + C(0).StartPrice, g.Money());
         g.Drag("Slot0", "TrashArea");
-        Assert.Equal(before + C(0).StartPrice + C(1).StartPrice, Money(g));
+        Assert.Equal(before + C(0).StartPrice + C(1).StartPrice, g.Money());
         Assert.Equal(-1, Slots(g).lvl[0]);
     }
 
@@ -304,7 +302,7 @@ public class BoardTests
         g.Wait(1.1f);
         Assert.Equal("2", g.Text("NewLevelText"));
         g.Wait(1.8f);
-        Assert.DoesNotContain("Btn_CloseLevelUpPopup", Tappable(g));
+        Assert.DoesNotContain("Btn_CloseLevelUpPopup", g.TapLine());
         g.Wait(0.2f);
         g.Tap("Btn_CloseLevelUpPopup");
         g.Wait(1f);

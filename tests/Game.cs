@@ -66,6 +66,12 @@ public sealed class Game
 
     public bool HasSave(string file) => File.Exists(SaveDir + file);
 
+    /// <summary>The money in the save, which the bank text only counts up to.</summary>
+    public System.Numerics.BigInteger Money() => System.Numerics.BigInteger.Parse(JsonUtility.FromJson<CurrencySaveData>(Save("Currency_v1.txt")).currency);
+
+    /// <summary>Look's last line: what can be tapped now.</summary>
+    public string TapLine() => Look().Split('\n').Last();
+
     /// <summary>The text shown by the named object, as look prints it.</summary>
     public string Text(string name)
     {

@@ -24,7 +24,6 @@ public class MapRaceGymTests
         highest = fast ? 6 : 3,
     };
 
-    private static string TapLine(string look) => look.Split('\n').Last(l => l.StartsWith("Tap: "));
 
     /// <summary>Lane -> (leg, runner, distance to go; NaN once done).</summary>
     private static Dictionary<int, (int leg, string name, float toGo)> Lanes(Game g) =>
@@ -80,7 +79,7 @@ public class MapRaceGymTests
         for (int i = 0; i < 1000; i++)
         {
             string look = g.Look();
-            if (TapLine(look).Contains("Btn_GotoRace"))
+            if (look.Split('\n').Last().Contains("Btn_GotoRace"))
                 break;
             bool shown = look.Contains("PositionResultText");
             if (shown)
@@ -100,7 +99,7 @@ public class MapRaceGymTests
         var g = new SaveState().Start();
         g.Tap("Btn_MapOpen");
         Assert.StartsWith("== MAP ==", g.Look());
-        Assert.Contains("Btn_GotoGym", TapLine(g.Look()));
+        Assert.Contains("Btn_GotoGym", g.TapLine());
         g.Tap("Btn_GotoLocation");
         Assert.StartsWith("== TRACK ==", g.Look());
         Go(g, "Btn_GotoGym");
@@ -274,19 +273,19 @@ public class MapRaceGymTests
         Assert.Equal("1", g.Text("GymRankText"));
         Assert.Equal((first.RaceSpeed * 50).ToString("0.00") + " mph", g.Text("GymSpeedText"));
         Assert.Equal(perRank, SecondsShown(g));
-        Assert.DoesNotContain("Btn_TrainPrevAnimal", TapLine(g.Look()));
+        Assert.DoesNotContain("Btn_TrainPrevAnimal", g.TapLine());
 
         for (int i = 0; i < save.highest; i++)
             g.Tap("Btn_TrainNextAnimal");
         Assert.Equal(Core_Data.CharacterList.CharacterOfLevel(save.highest).Name, g.Text("GymNameText"));
-        Assert.DoesNotContain("Btn_TrainNextAnimal", TapLine(g.Look()));
+        Assert.DoesNotContain("Btn_TrainNextAnimal", g.TapLine());
         Assert.Equal(2 * perRank, SecondsShown(g));
         g.Tap("Btn_TrainPrevAnimal");
         int level = save.highest - 1;
         Assert.Equal(Core_Data.CharacterList.CharacterOfLevel(level).Name, g.Text("GymNameText"));
 
         g.Tap("Btn_TrainingStart");
-        Assert.Contains("Btn_TrainingStop", TapLine(g.Look()));
+        Assert.Contains("Btn_TrainingStop", g.TapLine());
         g.Wait(perRank - 2);
         Assert.Equal("1", g.Text("GymRankText"));
         g.Wait(3);
@@ -312,7 +311,7 @@ public class MapRaceGymTests
         Assert.Equal(Core_Data.CharacterList.CharacterOfLevel(2).Name, g.Text("GymNameText"));
         Assert.Equal("3", g.Text("GymRankText"));
         Assert.InRange(SecondsShown(g), 3 * perRank - 30 - 5, 3 * perRank - 30);
-        Assert.Contains("Btn_TrainingStop", TapLine(g.Look()));
+        Assert.Contains("Btn_TrainingStop", g.TapLine());
         g.NoExceptions();
     }
 
@@ -327,7 +326,7 @@ public class MapRaceGymTests
         Assert.Equal("100", g.Text("GymRankText"));
         Assert.Equal("MAX RANK", g.Text("MaxLevelText"));
         Assert.Equal("---", g.Text("GymTimeText"));
-        string tap = TapLine(g.Look());
+        string tap = g.TapLine();
         Assert.DoesNotContain("Btn_TrainingStart", tap);
         Assert.DoesNotContain("Btn_TrainingStop", tap);
         Assert.Matches(@"GymRunner\dRankText: 100\b", g.Look());

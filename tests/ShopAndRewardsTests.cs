@@ -19,12 +19,11 @@ public class ShopAndRewardsTests
 
     private static CurrencySaveData Wallet(Game g) => JsonUtility.FromJson<CurrencySaveData>(g.Save("Currency_v1.txt"));
 
-    private static BigInteger Money(Game g) => BigInteger.Parse(Wallet(g).currency);
 
     private static string[] Texts(Game g, string name) => g.Look().Split('\n').Where(l => l.StartsWith("  " + name + ": ")).Select(l => l.Substring(name.Length + 4)).ToArray();
 
     /// <summary>How many of that name the "Tap:" line lists.</summary>
-    private static int Tappable(Game g, string name) => g.Look().Split('\n').Last().Substring(5).Split(", ")
+    private static int Tappable(Game g, string name) => g.TapLine().Substring(5).Split(", ")
         .Where(i => i == name || i.StartsWith(name + " x")).Sum(i => i == name ? 1 : int.Parse(i.Substring(name.Length + 2)));
 
     private static void OpenShop(Game g, int tab) { g.Tap("Btn_ShopOpen"); g.Tap("Btn_ShopTab", tab); }
@@ -42,7 +41,7 @@ public class ShopAndRewardsTests
         Assert.True(IronSource.Agent.IsBannerShown);
         game.Tap("Btn_BuyItem", 2);
         Assert.Contains(Cell(1), game.Look());
-        Assert.Equal(100000 - Animal(1).StartPrice, Money(game));
+        Assert.Equal(100000 - Animal(1).StartPrice, game.Money());
         Assert.Contains(NumberConverter.Convert(Animal(1).StartPrice * 125 / 100), Texts(game, "ShopItemPriceText"));
 
         game.Tap("Btn_ShopTab", 2);
@@ -108,10 +107,10 @@ public class ShopAndRewardsTests
         BigInteger payout = TwoRunnersRps() * 60 * small.MinutesOfBoost;
         OpenShop(game, 3);
         Assert.Equal(NumberConverter.Convert(payout), Texts(game, "BoostRevenueText")[0]);
-        BigInteger before = Money(game);
+        BigInteger before = game.Money();
         game.Tap("Btn_BuyBoost", 1);
         Assert.Equal(200 - small.Price, Wallet(game).gems);
-        BigInteger laps = Money(game) - before - payout;   // runners may cross the line meanwhile
+        BigInteger laps = game.Money() - before - payout;   // runners may cross the line meanwhile
         Assert.True(laps >= 0 && laps % Animal(3).Revenue == 0);
         Assert.Null(game.Text("ShopMoneyText"));
 
@@ -133,10 +132,10 @@ public class ShopAndRewardsTests
         Assert.Equal(PerSecond(2 * TwoRunnersRps()), game.Text("RevenuePerSecondText"));
 
         float lap = Animal(3).TimePerLap, seconds = 5 * lap;
-        BigInteger before = Money(game);
+        BigInteger before = game.Money();
         game.Wait(seconds);
         // Normal speed pays about 2 * seconds / lap laps, double speed twice as many.
-        Assert.True(Money(game) - before > new BigInteger(1.5 * 2 * seconds / lap) * Animal(3).Revenue);
+        Assert.True(game.Money() - before > new BigInteger(1.5 * 2 * seconds / lap) * Animal(3).Revenue);
         game.NoExceptions();   // its end: SavedPowerUpsRunOutAndMultiplyTheRevenueText
     }
 
@@ -223,16 +222,16 @@ public class ShopAndRewardsTests
         var game = new SaveState { money = "1000", revPerSecond = "100", lastSeen = DateTime.Now.AddHours(-3) }.Start();
         Assert.Equal(NumberConverter.Convert(100 * 3600), game.Text("OfflineEarningsText"));
         game.Tap("Btn_CloseAndDoubleOfflineEarnings");
-        Assert.Equal(1000 + 2 * 100 * 3600, Money(game));
+        Assert.Equal(1000 + 2 * 100 * 3600, game.Money());
         Assert.Null(game.Text("OfflineEarningsText"));
 
         game.Do("pause");
         var away = new OfflineEarningsSaveData { revPerSecond = "100", timestamp = DateTime.Now.AddMinutes(-10).ToString() };
         game.WriteSave("OfflineEarnings_v1.txt", JsonUtility.ToJson(away));
         game.Do("resume");
-        BigInteger before = Money(game);
+        BigInteger before = game.Money();
         game.Tap("Btn_CloseOfflineEarningsPopup");
-        Assert.InRange(Money(game) - before, 100 * 300, 100 * 302);
+        Assert.InRange(game.Money() - before, 100 * 300, 100 * 302);
         game.NoExceptions();
     }
 
@@ -248,7 +247,7 @@ public class ShopAndRewardsTests
         int bonus = subscription ? 125 : 100;
         BigInteger expected = 100 * (minutes > 120 ? 3600 : minutes * 60 / 2) * bonus / 100;
         game.Tap("Btn_CloseOfflineEarningsPopup");
-        Assert.InRange(Money(game), expected, expected + 2 * bonus);
+        Assert.InRange(game.Money(), expected, expected + 2 * bonus);
     }
 
     [Theory, InlineData(false, 50), InlineData(true, 150)]

@@ -39,7 +39,6 @@ public class StoreSavesAppTests
         g.WriteSave("OfflineEarnings_v1.txt", "{\"revPerSecond\":\"10\",\"timestamp\":\"" + DateTime.Now.AddMinutes(-minutes) + "\"}");
     }
 
-    private static BigInteger Money(Game g) => BigInteger.Parse((string)Json(g, "Currency_v1.txt")["currency"]);
 
     // Job 22
     [Fact]
@@ -106,15 +105,15 @@ public class StoreSavesAppTests
     {
         // A 10 s lap pays once per lap: 20 s hold two laps, three at 1.5 times the speed.
         var g = new SaveState { onTrack = new[] { 0 } }.Start();
-        BigInteger start = Money(g);
+        BigInteger start = g.Money();
         g.Wait(20);
-        BigInteger before = Money(g) - start;
+        BigInteger before = g.Money() - start;
         OpenSubscriptionPopup(g);
         PaidTap(g, "Btn_BuySubscription");
-        start = Money(g);
+        start = g.Money();
         g.Wait(20);
         Assert.True(before > 0);
-        Assert.Equal(before * 3 / 2, Money(g) - start);
+        Assert.Equal(before * 3 / 2, g.Money() - start);
         g.NoExceptions();
     }
 
@@ -252,7 +251,7 @@ public class StoreSavesAppTests
     public void OfflineEarningsOnResume(int minutesAway, bool subscribed)
     {
         var g = new SaveState { subscription = subscribed, everSubscribed = subscribed }.Start();
-        BigInteger start = Money(g);
+        BigInteger start = g.Money();
         AwayFor(g, minutesAway);
         g.Do("resume");
         if (minutesAway < 2)
@@ -265,7 +264,7 @@ public class StoreSavesAppTests
             pay = pay * 125 / 100;
         Assert.Equal(NumberConverter.Convert(pay), g.Text("OfflineEarningsText"));
         g.Tap("Btn_CloseOfflineEarningsPopup");
-        Assert.Equal(start + pay, Money(g));
+        Assert.Equal(start + pay, g.Money());
         g.NoExceptions();
     }
 

@@ -38,9 +38,6 @@ namespace UnityEngine
         /// <summary>The emission settings; the module refers back to this system, so changes made on a copy stick.</summary>
         public EmissionModule emission => new EmissionModule(this);
 
-        /// <summary>True while the system sends out new particles.</summary>
-        public bool isEmitting => m_EmissionEnabled;
-
         public struct EmissionModule
         {
             private readonly ParticleSystem system;
@@ -63,9 +60,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Volume = 1f;
 
-        /// <summary>How many times Play has been called on this source.</summary>
-        public int playCount;
-
         public float volume
         {
             get => m_Volume;
@@ -78,7 +72,6 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = true;
-            playCount++;
         }
 
         public void Stop()

@@ -90,14 +90,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.isDestroyed)
-                    return c;
-            return null;
-        }
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -179,11 +171,7 @@ namespace UnityEngine
             set => localPosition = parentTransform == null ? value : value - parentTransform.position;
         }
 
-        public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
-
         public Transform parent { get => parentTransform; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -255,7 +243,6 @@ namespace UnityEngine
     {
         public static float deltaTime => 1f / 60f;
         public static float fixedDeltaTime => 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
@@ -296,7 +283,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(message?.ToString());
         public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception exception) => Write("Exception: " + exception);
 
@@ -322,6 +308,5 @@ namespace UnityEngine
     public sealed class CreateAssetMenuAttribute : Attribute
     {
         public string fileName { get; set; }
-        public string menuName { get; set; }
     }
 }

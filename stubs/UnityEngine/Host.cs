@@ -454,7 +454,7 @@ namespace UnityEngine
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines)
-                if (co.owner == owner || ReferenceEquals(co.owner, owner))
+                if (ReferenceEquals(co.owner, owner))
                     co.done = true;
         }
 

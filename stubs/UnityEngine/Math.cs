@@ -16,8 +16,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero => new Vector2(0f, 0f);
-        public static Vector2 one => new Vector2(1f, 1f);
 
         /// <summary>Moves from a to b by t, with t held to 0..1.</summary>
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
@@ -159,24 +157,12 @@ namespace UnityEngine
         /// <summary>Rounds to the nearest whole number; a value halfway between goes to the even one.</summary>
         public static int RoundToInt(float f) => (int)Math.Round(f);
 
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int value) => Math.Abs(value);
 
         public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
-        public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 
-        /// <summary>Moves from a to b by t, with t held to 0..1.</summary>
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-        /// <summary>True when a and b differ by no more than float rounding (relative to their size).</summary>
-        public static bool Approximately(float a, float b)
-        {
-            float largest = Math.Max(Math.Abs(a), Math.Abs(b));
-            return Math.Abs(a - b) <= Math.Max(1e-6f * largest, float.Epsilon * 8f);
-        }
     }
 
     public static class Random
@@ -265,21 +251,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Adds a key in time order and returns its index; -1 when a key already sits at that time.</summary>
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < keyList.Count && keyList[index].time < key.time)
-            {
-                index++;
-            }
-            if (index < keyList.Count && keyList[index].time == key.time)
-            {
-                return -1;
-            }
-            keyList.Insert(index, key);
-            return index;
-        }
 
         /// <summary>The curve's value at time t: 0 with no keys, the end keys' values outside them.</summary>
         public float Evaluate(float t)
