@@ -51,7 +51,7 @@ public class OpposingTeams : MonoBehaviour
         float withinSixPercentBottom = (par * 1.1f);
 
         var opponents = new List<EnemyTeam>();
-        int teamIndex = 0;
+        int teamIndex = Teams.Count - 1;
 
         for (int i = 0; i < Teams.Count; i++)
         {
@@ -64,12 +64,13 @@ public class OpposingTeams : MonoBehaviour
             }
         }
 
-        // If fewer than three match, the loop pads with the teams that follow the last match in
-        // sorted order. With no match it starts from index 1, and running off the end of the list
-        // throws.
+        // If fewer than three match, the loop pads with the teams nearest par not yet taken: those
+        // that follow the last match in sorted order while there are any, else the fastest left.
         while(opponents.Count < 3)
         {
             teamIndex++;
+            if (teamIndex >= Teams.Count || opponents.Contains(Teams[teamIndex]))
+                teamIndex = Teams.FindLastIndex(team => !opponents.Contains(team));
             opponents.Add(Teams[teamIndex]);
         }
 

@@ -132,6 +132,7 @@ public class RaceItem : MonoBehaviour
             else if (targetsReached < 2 && DistanceToRun >= Core_Race.RaceManager.JumpZoneDistanceEarly)
             {
                 isTooEarlyJump = true;
+                isSuperJump = false;
                 animal3d.Jump(_time);
             }
             else

@@ -66,6 +66,7 @@ public class TutorialManager : MonoBehaviour
         {
             finger.Hide();
             StartCoroutine(WaitForRevenue());
+            allowedTag = TutorialTag.Drag1ToTrack;
             WaitForTutorial = true;
         }
         if (Stage == 5)

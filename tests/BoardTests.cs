@@ -355,6 +355,7 @@ public class BoardTests
     [InlineData(3, "drag Slot0 Slot1", Blocked, 3)]
     [InlineData(3, "drag Slot0 TrackArea", null, 4)]
     [InlineData(4, "tap MainBuyButton", "NOT ENOUGH MONEY", 4)]
+    [InlineData(4, "tap Btn_MenuButton", Blocked, 4)]
     [InlineData(5, "tap Slot1", Blocked, 5)]
     [InlineData(5, "tap Slot0", null, 6)]
     public void TheTutorialLetsOnlyItsOwnStepThrough(int stage, string command, string message, int after)

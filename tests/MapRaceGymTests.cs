@@ -189,6 +189,7 @@ public class MapRaceGymTests
     [Theory]
     [InlineData(0)]
     [InlineData(500)]
+    [InlineData(1000)] // par below every team: the fastest teams
     public void Opponents_AreTeamsNearTheParTimeOfTheTrophyCount(int trophies)
     {
         var g = At(trophies, trophies, fast: false).Start();
@@ -204,6 +205,7 @@ public class MapRaceGymTests
         }
 
         float par = 32 - ((24 * trophies) / 1000);
+        var teams = ((OpposingTeams)UnityEngine.Object.FindObjectOfType(typeof(OpposingTeams))).Teams;
         var all = Enumerable.Range(0, Core_Data.CharacterList.NumberOfCharacters()).Select(Core_Data.CharacterList.CharacterOfLevel).ToList();
         for (int t = 0; t < 3; t++)
         {
@@ -214,7 +216,10 @@ public class MapRaceGymTests
                 c.SetRank(ranks[t][leg]);
                 combined += c.TimePerLap;
             }
-            Assert.InRange(combined, par * 0.93f - 1e-3f, par * 1.1f + 1e-3f);
+            if (trophies < 1000)
+                Assert.InRange(combined, par * 0.93f - 1e-3f, par * 1.1f + 1e-3f);
+            else
+                Assert.InRange(combined, 0, teams[teams.Count - 3].combinedTime + 1e-3f);
         }
         g.NoExceptions();
     }
