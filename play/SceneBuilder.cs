@@ -3,7 +3,6 @@
 // inactive root, and the game data (GameData.cs). Inspector values go in through Inspector.Set.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -927,8 +926,8 @@ public static class Inspector
     private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     /// <summary>Sets the named field, looking through the base types; throws if there is no such
-    /// field, so a typo shows at once. Numbers convert to the field's type; an int or a name
-    /// converts to an enum field (private nested enums too).</summary>
+    /// field, so a typo shows at once. An int or a name converts to an enum field (private nested
+    /// enums too).</summary>
     public static T Set<T>(this T target, string field, object value) where T : class
     {
         if (target == null)
@@ -948,8 +947,6 @@ public static class Inspector
             return value;
         if (type.IsEnum)
             return value is string s ? Enum.Parse(type, s) : Enum.ToObject(type, value);
-        if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
-            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         throw new ArgumentException(label + " is a " + type.Name + ", not a " + value.GetType().Name);
     }
 }

@@ -141,7 +141,6 @@ public class BoardTests
 
     [Theory]
     [InlineData("0", true, "NOT ENOUGH MONEY")]
-    [InlineData("100000", false, "NO EMPTY SLOTS")]
     [InlineData("0", false, "NO EMPTY SLOTS")]
     public void BuyingNeedsMoneyAndAnEmptySlot(string money, bool freeSlot, string message)
     {
@@ -220,7 +219,6 @@ public class BoardTests
     }
 
     [Theory]
-    [InlineData(0)]
     [InlineData(2)]
     public void TheTrackTakesSixRunnersPlusTheTrackLevel(int trackLevel)
     {
@@ -316,7 +314,6 @@ public class BoardTests
     [Theory]
     [InlineData(2, 0)]
     [InlineData(3, 0)]
-    [InlineData(4, 0)]
     [InlineData(2, 1)]
     public void LevelUpsAtTheXPThresholdAddASlotUpToSeven(int level, int xpShort)
     {

@@ -80,7 +80,7 @@ public sealed class Game
         return line?.Substring(prefix.Length).TrimEnd('\r');
     }
 
-    /// <summary>The board cell of a slot as look prints it, e.g. "L1 Mouse".</summary>
+    /// <summary>The board cell of a slot as look prints it, e.g. "L1 Hedgehog".</summary>
     public string Cell(int slot)
     {
         string board = Look().Split('\n').First(l => l.StartsWith("Board: "));

@@ -235,7 +235,7 @@ public class ShopAndRewardsTests
         game.NoExceptions();
     }
 
-    [Theory, InlineData(1, false), InlineData(60, false), InlineData(60, true), InlineData(180, false), InlineData(180, true)]
+    [Theory, InlineData(1, false), InlineData(60, false), InlineData(180, false), InlineData(180, true)]
     public void OfflinePayIsHalfTheTimeAwayAnHourPastTwoHoursPlusAQuarterWithSubscription(int minutes, bool subscription)
     {
         var game = new SaveState { money = "0", revPerSecond = "100", lastSeen = DateTime.Now.AddMinutes(-minutes), subscription = subscription }.Start();

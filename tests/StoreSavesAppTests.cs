@@ -103,8 +103,10 @@ public class StoreSavesAppTests
     [Fact]
     public void APaidSubscriptionMakesRunnersHalfAgainAsFast()
     {
-        // A 10 s lap pays once per lap: 20 s hold two laps, three at 1.5 times the speed.
-        var g = new SaveState { onTrack = new[] { 0 } }.Start();
+        // A 10 s lap pays 5 s into each lap: 20 s hold two laps, three at 1.5 times the speed. A runner
+        // dragged on starts its lap at 0 (a loaded one starts at a random point).
+        var g = new SaveState { board = new[] { 0 } }.Start();
+        g.Drag("Slot0", "TrackArea");
         BigInteger start = g.Money();
         g.Wait(20);
         BigInteger before = g.Money() - start;
@@ -139,7 +141,8 @@ public class StoreSavesAppTests
     [Fact]
     public void QuitAndStartAgainBringsTheGameBack()
     {
-        var g = new SaveState { trophies = 20 }.Start();
+        // 1.000M is shown up to 1,000,999, so the laps paid during the restart leave the bank text alone.
+        var g = new SaveState { trophies = 20, money = "1000000" }.Start();
         g.Drag("Slot1", "Slot0");
         g.Drag("Slot0", "TrackArea");
         g.Tap("Btn_DoubleSpeed");

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum WrapMode
     {
-        Default = 0,
         Once = 1,
         Loop = 2
     }
@@ -23,7 +22,6 @@ namespace UnityEngine
 
         public float length { get; set; }
         public WrapMode wrapMode { get; set; } = WrapMode.Once;
-        public bool legacy { get; set; } = true;
         public AnimationEvent[] events => eventList.ToArray();
 
         public void AddEvent(AnimationEvent evt) => eventList.Add(evt);
@@ -44,7 +42,6 @@ namespace UnityEngine
         public string name { get; internal set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float length => clip.length;
     }
 
     public sealed class Animation : Behaviour

@@ -73,11 +73,6 @@ namespace UnityEngine
         {
             isPlaying = true;
         }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
     }
 
     public class Camera : Behaviour

@@ -46,8 +46,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
 
         public static Object FindObjectOfType(Type type) => Host.FindObjectOfType(type);
-
-        public static T FindObjectOfType<T>() where T : Object => (T)Host.FindObjectOfType(typeof(T));
     }
 
     public sealed class GameObject : Object
@@ -137,12 +135,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 
         public void StopAllCoroutines() => Host.StopCoroutines(this);
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
-        }
     }
 
     public class ScriptableObject : Object
@@ -242,7 +234,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / 60f;
-        public static float fixedDeltaTime => 0.02f;
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }

@@ -34,6 +34,5 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public bool dragging;
-        public Vector2 position;
     }
 }

@@ -589,7 +589,7 @@ namespace UnityEngine
                 Press(target.transform.position);
                 if (!CanReceivePointer(target))
                     return;
-                var data = new PointerEventData { position = target.transform.position };
+                var data = new PointerEventData();
                 ToChain<IPointerEnterHandler>(target, h => h.OnPointerEnter(data));
                 ToFirst<IPointerClickHandler>(target, h => h.OnPointerClick(data));
                 ToChain<IPointerExitHandler>(target, h => h.OnPointerExit(data));
@@ -606,13 +606,12 @@ namespace UnityEngine
                 Press(from.transform.position);
                 if (!CanReceivePointer(from))
                     return;
-                var data = new PointerEventData { position = from.transform.position, dragging = true };
+                var data = new PointerEventData { dragging = true };
                 ToChain<IPointerEnterHandler>(from, h => h.OnPointerEnter(data));
                 ToFirst<IDragHandler>(from, h => h.OnDrag(data));
                 ToChain<IPointerExitHandler>(from, h => h.OnPointerExit(data));
                 bool reached = CanReceivePointer(to);
                 Input.mousePosition = to.transform.position;
-                data.position = to.transform.position;
                 if (reached)
                     ToChain<IPointerEnterHandler>(to, h => h.OnPointerEnter(data));
                 ToFirst<IDragHandler>(from, h => h.OnDrag(data));
