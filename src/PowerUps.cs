@@ -61,6 +61,7 @@ public class PowerUps : MonoBehaviour
         {
             speedButtonBuy.SetActive(true);
             speedTimeRemaining.SetActive(false);
+            emptySlotObj.SetActive(true);
             IsDoubleSpeed = false;
             Core_Track.TrackManager.ChangeRunnerSpeeds();
             Core_Merge.PlayerCurrency.UpdateRevPerSecText();

@@ -192,7 +192,15 @@ public class Purchaser : MonoBehaviour, IStoreListener {
 
                     Debug.LogFormat("Purchase product payload: {0}", payload);
 
-                    ReceiptPayload receiptPayload = JsonConvert.DeserializeObject<ReceiptPayload>(payload);
+                    // A payload that is not this JSON (another store's, a test store's) is reported no
+                    // further, and the purchase is still granted.
+                    ReceiptPayload receiptPayload;
+                    try {
+                        receiptPayload = JsonConvert.DeserializeObject<ReceiptPayload>(payload);
+                    }
+                    catch (JsonException) {
+                        continue;
+                    }
 
                     string verifiedReceipt = GetVerificationString(receiptPayload.json, receiptPayload.signature);
 

@@ -181,12 +181,12 @@ public class RaceItem : MonoBehaviour
             transform.position += new Vector3(0, 0, -distanceToMoveThisFrame);
             DistanceToRun -= distanceToMoveThisFrame;
 
-            // An AI team jumps once it crosses its random trigger point. Resetting the point to 0
-            // stops it jumping again.
+            // An AI team jumps once it crosses its random trigger point. Resetting the point below
+            // any distance stops it jumping again until the next hurdle's point is drawn.
             if(!isPlayerTeam && aiJumpDistance > DistanceToRun)
             {
                 Jump();
-                aiJumpDistance = 0f;
+                aiJumpDistance = float.NegativeInfinity;
             }
             
             //HURDLE JUMPS

@@ -89,6 +89,8 @@ public class ScreenManager : MonoBehaviour {
         trackCanvasRaycaster.enabled = false;
 
         Core_Gym.GymManager.Setup();
+
+        activeLocation = Location.Training;
     }
 
     private void GotoRace() {
@@ -101,5 +103,7 @@ public class ScreenManager : MonoBehaviour {
         trackCanvasRaycaster.enabled = false;
 
         Core_Race.RaceManager.Setup();
+
+        activeLocation = Location.Race;
     }
 }

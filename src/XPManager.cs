@@ -66,8 +66,10 @@ public class XPManager : MonoBehaviour
         {
             t = t + (Time.deltaTime * barGrowSpeed);
 
-            int thisLevelXP = xpData.XPToNextLevel(levelForBar) - xpData.XPAtStartOfLevel(levelForBar);
-            int xpInLevel = XP - xpData.XPAtStartOfLevel(levelForBar);
+            // Past the last level the bar stays on the last level, full.
+            int barLevel = Mathf.Min(levelForBar, xpData.MaxLevel);
+            int thisLevelXP = xpData.XPToNextLevel(barLevel) - xpData.XPAtStartOfLevel(barLevel);
+            int xpInLevel = XP - xpData.XPAtStartOfLevel(barLevel);
 
             float percentage = xpInLevel / (float)thisLevelXP;
             if (percentage > 1)

@@ -315,6 +315,7 @@ public class BoardTests
     [InlineData(2, 0)]
     [InlineData(3, 0)]
     [InlineData(2, 1)]
+    [InlineData(19, 0)]  // the last level up: there is no next level for the bar
     public void LevelUpsAtTheXPThresholdAddASlotUpToSeven(int level, int xpShort)
     {
         var s = S(1, 1);
@@ -332,6 +333,7 @@ public class BoardTests
             g.Tap("Btn_CloseLevelUpPopup");
         g.Wait(1f);
         Assert.Equal(slots + (more ? 1 : 0), SlotCount(g));
+        g.NoExceptions();
     }
 
     [Fact]
