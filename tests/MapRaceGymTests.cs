@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Map, race and gym (jobs 19-21), played from the console, and the rules they rest on.</summary>
+/// <summary>Map, race and gym, played from the console, and the rules they rest on.</summary>
 public class MapRaceGymTests
 {
     private static readonly Regex LaneLine = new Regex(@"^Lane(\d)(?: \(you\))?: leg (\d) (\w+), (?:(-?[\d.]+) to go|done)", RegexOptions.Multiline);

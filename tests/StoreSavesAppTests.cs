@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 using Debug = UnityEngine.Debug;
 
-/// <summary>Jobs 22-27: gem shop, subscription, saves, pause and resume, analytics, debug options.</summary>
+/// <summary>Gem shop, subscription, saves, pause and resume, analytics, debug options.</summary>
 public class StoreSavesAppTests
 {
     // The store pays for the purchase this tap starts; an unused payment is dropped, never reaching another test.
@@ -40,7 +40,7 @@ public class StoreSavesAppTests
     }
 
 
-    // Job 22
+    // Gem shop
     [Fact]
     public void GemShopOpensDeclinesAnUnpaidBuyAndCloses()
     {
@@ -77,7 +77,7 @@ public class StoreSavesAppTests
         g.NoExceptions();
     }
 
-    // Job 23
+    // Subscription
     [Fact]
     public void SubscriptionUnpaidChangesNothingPaidActivatesWithConfirmation()
     {
@@ -137,7 +137,7 @@ public class StoreSavesAppTests
         g.NoExceptions();
     }
 
-    // Job 24
+    // Saves
     [Fact]
     public void QuitAndStartAgainBringsTheGameBack()
     {
@@ -228,7 +228,7 @@ public class StoreSavesAppTests
         g.NoExceptions();
     }
 
-    // Job 25
+    // Pause and resume
     [Fact]
     public void ResumeAfterTimeAwayPaysAndInitializesPurchasingAgain()
     {
@@ -271,7 +271,7 @@ public class StoreSavesAppTests
         g.NoExceptions();
     }
 
-    // Job 26
+    // Analytics
     [Fact]
     public void GameEventsReachAnalyticsAndAttribution()
     {
@@ -318,7 +318,7 @@ public class StoreSavesAppTests
         g.NoExceptions();
     }
 
-    // Job 27
+    // Debug options
     [Theory]
     [InlineData(false, false)]
     [InlineData(true, false)]
