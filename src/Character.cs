@@ -36,7 +36,7 @@ public class Character : ScriptableObject
     public GameObject TrackPrefab => trackPrefab;
 
     public BigInteger StartPrice => BigInteger.Parse(startPrice);
-    public float SecondsToToTrainLvlOne => secondsToTrainLvlOne;
+    public float SecondsToTrainLvlOne => secondsToTrainLvlOne;
     public BigInteger CostToTrainLvlOne => BigInteger.Parse(costToTrainLvlOne);
 
     /// <summary>

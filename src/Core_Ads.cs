@@ -5,7 +5,7 @@ public class Core_Ads : MonoBehaviour{
     public static AdManager AdManager;
     public static AdManager_IronSource AdManager_IronSource;
     public static AdPopup AdPopup;
-    public static InterstitialVideos Interstitals;
+    public static InterstitialVideos Interstitials;
 
 	/// <summary>
 	/// Fills the static shortcuts; one stays null if its component is missing, so they are usable
@@ -16,6 +16,6 @@ public class Core_Ads : MonoBehaviour{
 		AdManager = (AdManager)FindObjectOfType(typeof(AdManager));
         AdManager_IronSource = (AdManager_IronSource)FindObjectOfType(typeof(AdManager_IronSource));
         AdPopup = (AdPopup)FindObjectOfType(typeof(AdPopup));
-        Interstitals = (InterstitialVideos)FindObjectOfType(typeof(InterstitialVideos));
+        Interstitials = (InterstitialVideos)FindObjectOfType(typeof(InterstitialVideos));
     }
 }

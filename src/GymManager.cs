@@ -208,7 +208,7 @@ public class GymManager : MonoBehaviour
     /// </summary>
     private float SecondsToNextLevel(Character character)
     {
-        return character.SecondsToToTrainLvlOne * character.Rank;
+        return character.SecondsToTrainLvlOne * character.Rank;
     }
 
     private System.Numerics.BigInteger CostForLevel(Character character)
@@ -288,7 +288,7 @@ public class GymManager : MonoBehaviour
         return Core_Data.CharacterList.SaveRanks();
     }
 
-    public List<float> SaveSecondsInoLevels()
+    public List<float> SaveSecondsIntoLevels()
     {
         return secondsIntoLevel;
     }

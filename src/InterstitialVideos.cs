@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no members; Core_Ads looks it up, so Interstitals stays null without one in the scene.
+/// Has no members; Core_Ads looks it up, so Interstitials stays null without one in the scene.
 /// </summary>
 public class InterstitialVideos : MonoBehaviour
 {

@@ -99,7 +99,7 @@ public class PowerUps : MonoBehaviour
     /// The multiplier argument is unused here; the ×5 income factor is applied in
     /// UpdateRevPerSecText.
     /// </summary>
-    private void AddMoreIncome(float mutlipler, float time, bool isJustBought)
+    private void AddMoreIncome(float multiplier, float time, bool isJustBought)
     {
         // Time is added rather than set, so buying again while active extends the boost.
         MoreIncomeTimeRemaining += time;

@@ -110,7 +110,7 @@ public class RaceManager : MonoBehaviour
     private int finished;
     private string playerResultString;
     private int playerTrophyChangeAmount;
-    private int startTophies;
+    private int startTrophies;
 
     /// <summary>
     /// Entry point for a race. It clears leftover effects and then shows the matchmaking wait.
@@ -290,26 +290,26 @@ public class RaceManager : MonoBehaviour
         finished++;
         string result = string.Empty;
         // NOTE THAT TROPHY CHANGE COMES AT THE END FROM BLOW
-        int tropChange = 0;
+        int trophyChange = 0;
 
         // changes text for incrementing/decrementin and the change in the total
         switch(finished)
         {
             case 1:
                 result = "1ST";
-                tropChange = 3;
+                trophyChange = 3;
                 break;
             case 2:
                 result = "2ND";
-                tropChange = 1;
+                trophyChange = 1;
                 break;
             case 3:
                 result = "3RD";
-                tropChange = -1;
+                trophyChange = -1;
                 break;
             case 4:
                 result = "4TH";
-                tropChange = -3;
+                trophyChange = -3;
                 break;
         }
 
@@ -325,11 +325,11 @@ public class RaceManager : MonoBehaviour
             playerResultString = result;
 
             // Reads the trophy count before the change so the results screen can count up from it.
-            startTophies = Core_Race.TrophyManager.Trophies;
-            playerTrophyChangeAmount = tropChange;
+            startTrophies = Core_Race.TrophyManager.Trophies;
+            playerTrophyChangeAmount = trophyChange;
             Core_Race.TrophyManager.ChangeTrophies(playerTrophyChangeAmount);
             // The results count to the new total, which ChangeTrophies keeps at zero or more.
-            playerTrophyChangeAmount = Core_Race.TrophyManager.Trophies - startTophies;
+            playerTrophyChangeAmount = Core_Race.TrophyManager.Trophies - startTrophies;
             Core_Analytics.AnalyticsManager.RaceFinish();
         }
 
@@ -373,13 +373,13 @@ public class RaceManager : MonoBehaviour
             {
                 currentIncrease++;
                 playerTrophyChangeAmount--;
-                trophyCountAtEnd.text = (startTophies + (currentIncrease)).ToString();
+                trophyCountAtEnd.text = (startTrophies + (currentIncrease)).ToString();
             }
             else
             {
                 currentIncrease--;
                 playerTrophyChangeAmount++;
-                trophyCountAtEnd.text = (startTophies + (currentIncrease)).ToString();
+                trophyCountAtEnd.text = (startTrophies + (currentIncrease)).ToString();
             }
 
             yield return new WaitForSeconds(.25f);

@@ -80,7 +80,7 @@ public class SaveLoad : MonoBehaviour
         {
             count = Core_Merge.ShopValues.CharactersBought,
             currentLevel = Core_Gym.GymManager.SaveRanks(),
-            secondsIntoLevel = Core_Gym.GymManager.SaveSecondsInoLevels(),
+            secondsIntoLevel = Core_Gym.GymManager.SaveSecondsIntoLevels(),
             trainingCharacter = Core_Gym.GymManager.TrainingCharacter,
             lastSeenTime = Core_Gym.GymManager.TrainingLastSeenTime.ToString()
         };

@@ -273,7 +273,7 @@ public class MapRaceGymTests
         var g = save.Start();
         Go(g, "Btn_GotoGym");
         Character first = Core_Data.CharacterList.CharacterOfLevel(0);
-        float perRank = first.SecondsToToTrainLvlOne;
+        float perRank = first.SecondsToTrainLvlOne;
         Assert.Equal(first.Name, g.Text("GymNameText"));
         Assert.Equal("1", g.Text("GymRankText"));
         Assert.Equal((first.RaceSpeed * 50).ToString("0.00") + " mph", g.Text("GymSpeedText"));
@@ -309,7 +309,7 @@ public class MapRaceGymTests
     public void Gym_CreditsTimeAwayRankByRank()
     {
         // Away for rank 1's time, rank 2's time and 30 s into rank 3.
-        float perRank = GameData.Characters(null)[2].SecondsToToTrainLvlOne;
+        float perRank = GameData.Characters(null)[2].SecondsToTrainLvlOne;
         var save = new SaveState { training = 2, trainingSeen = DateTime.Now.AddSeconds(-(perRank + 2 * perRank + 30)) };
         var g = save.Start();
         Go(g, "Btn_GotoGym");
