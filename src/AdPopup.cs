@@ -33,10 +33,10 @@ public class AdPopup : MonoBehaviour
     private float adTimeout = 5f;
 
     /// <summary>
-    /// Resets the loaded flag and shows only the hierarchy for vwr; OfflineEarnings and Unknown
-    /// match no case, so none is shown.
+    /// Resets the loaded flag and shows only the hierarchy for videoWatchedReason; OfflineEarnings
+    /// and Unknown match no case, so none is shown.
     /// </summary>
-    public void ShowPopup(VideoWatchedReason vwr)
+    public void ShowPopup(VideoWatchedReason videoWatchedReason)
     {
         isAdLoaded = false;
         adPopup.SetActive(true);
@@ -45,7 +45,7 @@ public class AdPopup : MonoBehaviour
         moreIncomeHeirachy.SetActive(false);
         gemsHeirachy.SetActive(false);
         loadingIcon.SetActive(false);
-        reason = vwr;
+        reason = videoWatchedReason;
         switch (reason)
         {
             case VideoWatchedReason.DoubleSpeed:
@@ -71,10 +71,10 @@ public class AdPopup : MonoBehaviour
     /// <summary>
     /// The sprite is set first so it is in place when the popup appears.
     /// </summary>
-    public void ShowPopup(VideoWatchedReason vwr, Character runner)
+    public void ShowPopup(VideoWatchedReason videoWatchedReason, Character runner)
     {
         characterImage.sprite = runner.MergeSprite;
-        ShowPopup(vwr);
+        ShowPopup(videoWatchedReason);
     }
 
     public void Dismiss()
@@ -110,10 +110,10 @@ public class AdPopup : MonoBehaviour
     private IEnumerator LoadingRoutine()
     {
         loadingIcon.SetActive(true);
-        float i = 0f;
-        while (i < adTimeout && !isAdLoaded)
+        float elapsed = 0f;
+        while (elapsed < adTimeout && !isAdLoaded)
         {
-            i += Time.deltaTime;
+            elapsed += Time.deltaTime;
             yield return null;
         }
         loadingIcon.SetActive(false);

@@ -245,10 +245,10 @@ public class AnalyticsManager : MonoBehaviour
     /// Every reason is logged under the event name speedUsed; reasons not listed, such as
     /// MoreIncome and Gems, send an empty reason.
     /// </summary>
-    public void WatchedVideo(VideoWatchedReason vwr)
+    public void WatchedVideo(VideoWatchedReason videoWatchedReason)
     {
         string reason = string.Empty;
-        switch (vwr)
+        switch (videoWatchedReason)
         {
             case VideoWatchedReason.DoubleSpeed:
                 reason = "speed";

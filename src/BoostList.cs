@@ -5,7 +5,7 @@ public class BoostList : MonoBehaviour
 {
     [SerializeField] private List<Boost> boostList;
 
-    public Boost UpgradeOfIndex(int index)
+    public Boost BoostOfIndex(int index)
     {
         // Only the upper bound is checked; a negative index throws.
         if (index >= boostList.Count)
@@ -17,7 +17,7 @@ public class BoostList : MonoBehaviour
         return boostList[index];
     }
 
-    public int NumberOfUpgrades()
+    public int NumberOfBoosts()
     {
         return boostList.Count;
     }

@@ -87,14 +87,14 @@ public class MergeItem : MonoBehaviour
     IEnumerator LerpMove()
     {
         var startPos = transform.localPosition;
-        float i = 0;
+        float progress = 0;
 
         // At 5 per second the move takes about 0.2 s; the final step may overshoot 1, and
         // Vector3.Lerp clamps it to the slot centre.
-        while (i < 1)
+        while (progress < 1)
         {
-            i += Time.deltaTime * 5;
-            transform.localPosition = Vector3.Lerp(startPos, Vector3.zero, i);
+            progress += Time.deltaTime * 5;
+            transform.localPosition = Vector3.Lerp(startPos, Vector3.zero, progress);
 
             yield return null;
         }

@@ -33,17 +33,17 @@ public static class NumberConverter
         }
 
         string text = amount.ToString();
-        int key = 1;
+        int decimalPlaces = 1;
 
-        // key counts leading digits backwards: 1 for three digits, 2 for two, 3 for one, so fewer
-        // digits get more decimals.
+        // decimalPlaces counts leading digits backwards: 1 for three digits, 2 for two, 3 for one,
+        // so fewer digits get more decimals.
         if(amount < 100)
-            key++;
+            decimalPlaces++;
         
         if(amount < 10)
-            key++;
+            decimalPlaces++;
 
-        if(key == 1)
+        if(decimalPlaces == 1)
         {
             // With three leading digits only one decimal is kept, e.g. 123456 gives "123.4K".
             if(editedPreviousAmount >= 100)
@@ -54,7 +54,7 @@ public static class NumberConverter
             else
                 text += ".0";
         }
-        else if(key == 2)
+        else if(decimalPlaces == 2)
         {
             if(editedPreviousAmount >= 100)
             {

@@ -17,19 +17,19 @@ public class OfflineEarningsManager : MonoBehaviour
     [SerializeField]
     private Text earningsText;
 
-    private float timeToNextSave;
+    private float timeSinceLastSave;
 
     private BigInteger baseToEarn;
 
 
     private void Update()
     {
-        timeToNextSave += Time.deltaTime;
+        timeSinceLastSave += Time.deltaTime;
         
-        if(timeToNextSave >= 5)
+        if(timeSinceLastSave >= 5)
         {
             Core_Merge.SaveLoad.SaveOfflineEarnings();
-            timeToNextSave = 0;
+            timeSinceLastSave = 0;
         }
     }
 

@@ -47,8 +47,8 @@ public class OpposingTeams : MonoBehaviour
         // The target time shrinks as trophies rise, e.g. 500 trophies gives 32 - 12 = 20. The
         // division is integer, so it steps once every 42 trophies or so.
         float par = 32 - ((24 * Core_Race.TrophyManager.Trophies) / 1000);
-        float withinSixPercentTop = (par * 0.93f);
-        float withinSixPercentBottom = (par * 1.1f);
+        float minCombinedTime = (par * 0.93f);
+        float maxCombinedTime = (par * 1.1f);
 
         var opponents = new List<EnemyTeam>();
         int teamIndex = Teams.Count - 1;
@@ -57,7 +57,7 @@ public class OpposingTeams : MonoBehaviour
         {
             // Teams between 93% and 110% of par count, e.g. 18.6 to 22 for a par of 20. teamIndex
             // ends on the last match.
-            if(Teams[i].combinedTime >= withinSixPercentTop && Teams[i].combinedTime <= withinSixPercentBottom)
+            if(Teams[i].combinedTime >= minCombinedTime && Teams[i].combinedTime <= maxCombinedTime)
             {
                 opponents.Add(Teams[i]);
                 teamIndex = i;

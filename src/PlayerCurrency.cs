@@ -205,12 +205,12 @@ public class PlayerCurrency : MonoBehaviour
             multiplier *= 5;
         }
 
-        BigInteger m = RevPerSecond;
+        BigInteger revenue = RevPerSecond;
         // new BigInteger(float) truncates, so a fractional speed multiplier loses its fraction
         // here.
-        m = BigInteger.Multiply(m, new BigInteger(multiplier));
+        revenue = BigInteger.Multiply(revenue, new BigInteger(multiplier));
 
-        revenuePerSecondText.text = NumberConverter.Convert(m) + " PER SECOND";
+        revenuePerSecondText.text = NumberConverter.Convert(revenue) + " PER SECOND";
     }
 
     public string CurrencyAsString()

@@ -11,7 +11,7 @@ public class PowerUps : MonoBehaviour
     private float speedMultiplier = 2.0f;
     public float SpeedMultiplier { get { return speedMultiplier; } }
 
-    private float saveEvery5Seconds;
+    private float timeSinceLastSave;
 
     public float DoubleSpeedTimeRemaining { get; private set; }
     public bool IsDoubleSpeed { get; private set; }
@@ -85,8 +85,8 @@ public class PowerUps : MonoBehaviour
         // boost.
         if (IsDoubleSpeed || IsMoreIncome)
         {
-            saveEvery5Seconds += Time.deltaTime;
-            if (saveEvery5Seconds >= 5) { saveEvery5Seconds = 0; Core_Merge.SaveLoad.SavePowerUps(); }
+            timeSinceLastSave += Time.deltaTime;
+            if (timeSinceLastSave >= 5) { timeSinceLastSave = 0; Core_Merge.SaveLoad.SavePowerUps(); }
         }
     }
 

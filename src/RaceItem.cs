@@ -68,12 +68,12 @@ public class RaceItem : MonoBehaviour
         isStumbling = false;
         isTooEarlyJump = false;
 
-        var i =  Instantiate(character.TrackPrefab).transform;
-        i.SetParent(parentTransform);
-        i.localScale = Vector3.one;
-        i.localPosition = Vector3.zero;
-        i.localEulerAngles = characterRotation;
-        animal3d = i.GetComponent<Animal3D>();
+        var model =  Instantiate(character.TrackPrefab).transform;
+        model.SetParent(parentTransform);
+        model.localScale = Vector3.one;
+        model.localPosition = Vector3.zero;
+        model.localEulerAngles = characterRotation;
+        animal3d = model.GetComponent<Animal3D>();
         animal3d.StopAnimation();
 
         curveToUse = accelerationCurve;
@@ -104,14 +104,14 @@ public class RaceItem : MonoBehaviour
         {
             // The jump's air time scales with speed, so faster runners stay up longer over
             // DistanceToTravelInAir.
-            var _cTime = currentSpeed * Core_Race.RaceManager.SpeedModifier;
-            var _time = _cTime / Core_Race.RaceManager.DistanceToTravelInAir;
+            var speed = currentSpeed * Core_Race.RaceManager.SpeedModifier;
+            var jumpSpeed = speed / Core_Race.RaceManager.DistanceToTravelInAir;
             // A jump within ±JumpZoneDistancePerfect of a hurdle not yet cleared counts as a super
             // jump and flashes that hurdle.
             if (targetsReached < 2 && DistanceToRun <= Core_Race.RaceManager.JumpZoneDistancePerfect && DistanceToRun >= -Core_Race.RaceManager.JumpZoneDistancePerfect)
             {
                 isSuperJump = true;
-                animal3d.Jump(_time);
+                animal3d.Jump(jumpSpeed);
 
                 if (isSuperJump && isPlayerTeam)
                 {
@@ -133,12 +133,12 @@ public class RaceItem : MonoBehaviour
             {
                 isTooEarlyJump = true;
                 isSuperJump = false;
-                animal3d.Jump(_time);
+                animal3d.Jump(jumpSpeed);
             }
             else
             {
                 isSuperJump = false;
-                animal3d.Jump(_time);
+                animal3d.Jump(jumpSpeed);
             }
         }
     }

@@ -15,15 +15,15 @@ public class ShopManager_Boosts : MonoBehaviour
 
     public void Start()
     {
-        for (int i = 0; i < Core_Data.BoostList.NumberOfUpgrades(); i++)
+        for (int i = 0; i < Core_Data.BoostList.NumberOfBoosts(); i++)
         {
-            Boost boos = Core_Data.BoostList.UpgradeOfIndex(i);
-            BoostItem btrackItem = Instantiate(boostItemPrefab).GetComponent<BoostItem>();
-            btrackItem.transform.SetParent(contentTransform);
-            btrackItem.transform.localScale = UnityEngine.Vector3.one;
-            btrackItem.transform.localPosition = UnityEngine.Vector3.zero;
-            btrackItem.Setup(boos);
-            boostItemDict.Add(boos, btrackItem);
+            Boost boost = Core_Data.BoostList.BoostOfIndex(i);
+            BoostItem boostItem = Instantiate(boostItemPrefab).GetComponent<BoostItem>();
+            boostItem.transform.SetParent(contentTransform);
+            boostItem.transform.localScale = UnityEngine.Vector3.one;
+            boostItem.transform.localPosition = UnityEngine.Vector3.zero;
+            boostItem.Setup(boost);
+            boostItemDict.Add(boost, boostItem);
         }
     }
 

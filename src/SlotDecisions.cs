@@ -23,9 +23,9 @@ public class SlotDecisions : MonoBehaviour
         BinIsHighlighted = isOn;
     }
 
-    public void SetIsDraggingObject(bool isTrue)
+    public void SetIsDraggingObject(bool isDragging)
     {
-        IsDraggingObject = isTrue;
+        IsDraggingObject = isDragging;
     }
 
     public void MergeItemDragged(Slot from, Slot to)

@@ -79,8 +79,8 @@ public class Spawner : MonoBehaviour
         }
         else
         {
-            MergeItem mergeAnimation = newCharacter.GetComponent<MergeItem>();
-            mergeAnimation.UnboxAnimation();
+            MergeItem mergeItem = newCharacter.GetComponent<MergeItem>();
+            mergeItem.UnboxAnimation();
         }
 
         Core_Merge.CharacterManager.AddCharacter(newCharacter, level, slot);
@@ -88,23 +88,23 @@ public class Spawner : MonoBehaviour
 
     int ChooseCharacterToSpawn()
     {
-        int max = 0;
-        int maxMinusOne = 0;
+        int baseLevel = 0;
+        int higherLevel = 0;
 
         if (Core_Merge.UnlockManager.HighestLevelCreated > 7)
         {
-            max = Core_Merge.UnlockManager.HighestLevelCreated - 7;
+            baseLevel = Core_Merge.UnlockManager.HighestLevelCreated - 7;
         }
         if (Core_Merge.UnlockManager.HighestLevelCreated > 4)
         {
-            maxMinusOne = max + 1;
+            higherLevel = baseLevel + 1;
         }
 
         int randNum = Random.Range(0, 100);
         if (randNum > 30)
         {
-            return max;
+            return baseLevel;
         }
-        return maxMinusOne;
+        return higherLevel;
     }
 }

@@ -103,7 +103,7 @@ public class ShopAndRewardsTests
     public void BoostPaysAMinutesRevenueTimesItsMinutesForGems()
     {
         var game = TwoRunners(gems: 200).Start();
-        Boost small = Core_Data.BoostList.UpgradeOfIndex(0);
+        Boost small = Core_Data.BoostList.BoostOfIndex(0);
         BigInteger payout = TwoRunnersRps() * 60 * small.MinutesOfBoost;
         OpenShop(game, 3);
         Assert.Equal(NumberConverter.Convert(payout), Texts(game, "BoostRevenueText")[0]);
