@@ -199,7 +199,7 @@ public class AnalyticsManager : MonoBehaviour
         TrackVars trackingVar = TrackVars.Create();
         trackingVar.Add("productName", p.metadata.localizedTitle);
         trackingVar.Add("currencyCode", currencyCode);
-        trackingVar.Add("price", (double)amount);
+        trackingVar.Add("price", amount);
         Singleton<Spitfire>.Instance.DavinciEvents.LogCustomEvent("PurchaseSuccess", trackingVar);
     }
 

@@ -31,7 +31,7 @@ public class BoostItem : MonoBehaviour
     /// </summary>
     public void UpdatePriceAndRevenue(System.Numerics.BigInteger revPerMinute)
     {
-        System.Numerics.BigInteger rev = System.Numerics.BigInteger.Multiply((System.Numerics.BigInteger)revPerMinute, (System.Numerics.BigInteger)(Boost.MinutesOfBoost));
+        System.Numerics.BigInteger rev = System.Numerics.BigInteger.Multiply(revPerMinute, Boost.MinutesOfBoost);
         revenueText.text = NumberConverter.Convert(rev);
         buyButton.UpdatePrice(rev);
     }

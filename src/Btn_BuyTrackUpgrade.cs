@@ -21,7 +21,7 @@ public class Btn_BuyTrackUpgrade : MonoBehaviour, IPointerClickHandler
     public void UpdatePriceText()
     {
         // Price is in gems and is compared against the gem balance, not money.
-        BigInteger cost = (BigInteger)trackUpgrade.Price;
+        BigInteger cost = trackUpgrade.Price;
 
         priceText.text = NumberConverter.Convert(cost);
 

@@ -46,13 +46,9 @@ public class CharacterList : MonoBehaviour
         // sort from slowest to fastest
         List<Character> characterToTake = availableCharacter.OrderByDescending(c => c.TimePerLap).ToList();
 
-        int numberOfInvalidCharacters = characterToTake.Count;
-
         // the computer only gets to take 4 characters
-        int charactersIgnored = 0;
         if (characterToTake.Count > 4)
         {
-            charactersIgnored = characterToTake.Count - 4;
             // The list is sorted slowest first, so removing from the front drops the slowest.
             characterToTake.RemoveRange(0, characterToTake.Count - 4);
         }

@@ -46,7 +46,7 @@ public class FacebookManager : MonoBehaviour
         // The int is sent as the event's float value, with no parameters.
         FB.LogAppEvent(
             eventName,
-            (float)value,
+            value,
             null
         );
     }

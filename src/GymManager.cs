@@ -104,7 +104,7 @@ public class GymManager : MonoBehaviour
 
     private void CreateAnimal()
     {
-        GameObject go = Instantiate(activeCharacter.TrackPrefab) as GameObject;
+        GameObject go = Instantiate(activeCharacter.TrackPrefab);
 
         go.transform.SetParent(gymItem);
         go.transform.localPosition = Vector3.zero;

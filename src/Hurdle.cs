@@ -35,7 +35,7 @@ public class Hurdle : MonoBehaviour
     {
         if(flash != null)
         {
-            flash.gameObject.SetActive(true);
+            flash.SetActive(true);
         }
     }
 }

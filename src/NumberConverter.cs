@@ -64,7 +64,7 @@ public static class NumberConverter
             else if(editedPreviousAmount >= 10)
             {
                 editedPreviousAmount = BigInteger.Divide(editedPreviousAmount, new BigInteger(10));
-                text = text + ".0" + editedPreviousAmount.ToString();;
+                text = text + ".0" + editedPreviousAmount.ToString();
             }
             else
                 text += ".00";

@@ -33,7 +33,7 @@ public class RaceTrack : MonoBehaviour
                 spriteRenderer.transform.SetParent(transform);
                 // Columns sit 40 units apart from x = -21 (-21, 19, 59 … 179); row 0 is at y 0.5,
                 // row 1 at y -0.5.
-                spriteRenderer.transform.localPosition = new Vector3(-21 + i * 40f, 0.5f - (float)j, 0f);
+                spriteRenderer.transform.localPosition = new Vector3(-21 + i * 40f, 0.5f - j, 0f);
                 spriteRenderer.transform.localScale = new Vector3(1f, 1f, 1f);
 
                 if (i == 0 || i == 5)

@@ -31,8 +31,7 @@ public class ShopValues : MonoBehaviour
         float modifier = Mathf.Pow(1.25f, CharactersBought[level]);
         BigInteger mod = new BigInteger(modifier * 100);
         BigInteger bigMod = BigInteger.Multiply(Core_Data.CharacterList.CharacterOfLevel(level).StartPrice, mod);
-        BigInteger fin = BigInteger.Divide(bigMod, new BigInteger(100));
-        return fin;
+        return BigInteger.Divide(bigMod, new BigInteger(100));
     }
 
     /// <summary>
